@@ -1,0 +1,7 @@
+namespace Ixveren
+{
+    static class NumberOfBuilders
+    {
+        public static int numberOfThreads;
+    }
+}
