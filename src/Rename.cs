@@ -21,10 +21,10 @@ namespace Ixveren {
 				var oldFile = Interpreter.functionNameToFile(oldName);
 				var newFile = Interpreter.functionNameToFile(textBox.Text);
 				foreach(var f in Directory.GetFiles(Path.GetDirectoryName(oldFile), Path.GetFileName(oldFile)+"____*.cpp")) {
-					var newFileName = f.Replace(oldFile, newFile);
+					var newFileName = f.Replace('/', '\\').Replace(oldFile, newFile);
 					if(UtilityForServer.createDirectory(newFileName)) {
 						File.Move(f, newFileName);
-						new Builder(newFileName);
+						new Builder(newFileName, 0, true, true);
 					}
 				}
 
@@ -46,7 +46,7 @@ namespace Ixveren {
 					var afterReplacingText = beforeReplacingText.Replace(uri.MakeRelativeUri(new System.Uri(Path.GetFullPath(oldFile)))+"____", uri.MakeRelativeUri(new System.Uri(Path.GetFullPath(newFile)))+"____").Replace(oldName.Replace(".", "_"), textBox.Text.Replace(".", "_"));
 					if(beforeReplacingText != afterReplacingText) {
 						File.WriteAllText(cppFile, afterReplacingText);
-						new Builder(cppFile);
+						new Builder(cppFile.Replace(@"\/", "/").Replace('/', '\\'), 0, true, true);
 					}
 				}
 				Close();

@@ -266,7 +266,7 @@ namespace Ixveren
             this.createInstance(tree, "string");
 
             string sum = BitConverter.ToString(System.Security.Cryptography.MD5.Create().ComputeHash(Encoding.GetEncoding("shift_jis").GetBytes(this.script))).Replace("-", "");
-            fixed (void* pointer = Encoding.GetEncoding("shift_jis").GetBytes(sum))
+            fixed (void* pointer = Encoding.GetEncoding("shift_jis").GetBytes(sum + "\0"))
             { Unmanaged.I.entry<Unmanaged.vpp>("set__string").Invoke(pointer, tree.instances[0].pointer); }
             return tree.instances;
         }
@@ -275,7 +275,7 @@ namespace Ixveren
         {
             this.createInstance(tree, "string");
 
-            fixed (void* pointer = Encoding.GetEncoding("shift_jis").GetBytes(AppDomain.CurrentDomain.BaseDirectory.TrimEnd(new char[] { '\\' })))
+            fixed (void* pointer = Encoding.GetEncoding("shift_jis").GetBytes(AppDomain.CurrentDomain.BaseDirectory.TrimEnd(new char[] { '\\' }) + "\0"))
             { Unmanaged.I.entry<Unmanaged.vpp>("set__string").Invoke(pointer, tree.instances[0].pointer); }
             return tree.instances;
         }
@@ -284,7 +284,7 @@ namespace Ixveren
         {
             this.createInstance(tree, "string");
 
-            fixed (void* pointer = Encoding.GetEncoding("shift_jis").GetBytes(AppDomain.CurrentDomain.FriendlyName))
+            fixed (void* pointer = Encoding.GetEncoding("shift_jis").GetBytes(AppDomain.CurrentDomain.FriendlyName + "\0"))
             { Unmanaged.I.entry<Unmanaged.vpp>("set__string").Invoke(pointer, tree.instances[0].pointer); }
             return tree.instances;
         }
@@ -296,7 +296,7 @@ namespace Ixveren
             for (int i = 0; i < this.arguments.Length; ++i)
             {
                 void* a = Unmanaged.I.entry<Unmanaged.ppp>("getByIndex__vector_string").Invoke(tree.instances[0].pointer, &i);
-                fixed (void* pointer = Encoding.GetEncoding("shift_jis").GetBytes(this.arguments[i]))
+                fixed (void* pointer = Encoding.GetEncoding("shift_jis").GetBytes(this.arguments[i] + "\0"))
                 { Unmanaged.I.entry<Unmanaged.vpp>("set__string").Invoke(pointer, a); }
             }
             return tree.instances;
@@ -306,7 +306,7 @@ namespace Ixveren
         {
             this.createInstance(tree, "string");
 
-            fixed (void* pointer = Encoding.GetEncoding("shift_jis").GetBytes(Directory.GetParent(this.filePath).FullName))
+            fixed (void* pointer = Encoding.GetEncoding("shift_jis").GetBytes(Directory.GetParent(this.filePath).FullName + "\0"))
             { Unmanaged.I.entry<Unmanaged.vpp>("set__string").Invoke(pointer, tree.instances[0].pointer); }
             return tree.instances;
         }
@@ -315,7 +315,7 @@ namespace Ixveren
         {
             this.createInstance(tree, "string");
 
-            fixed (void* pointer = Encoding.GetEncoding("shift_jis").GetBytes(Path.GetFullPath("G:\\マイドライブ\\Ixveren")))
+            fixed (void* pointer = Encoding.GetEncoding("shift_jis").GetBytes(Path.GetFullPath("G:\\マイドライブ\\Ixveren") + "\0"))
             { Unmanaged.I.entry<Unmanaged.vpp>("set__string").Invoke(pointer, tree.instances[0].pointer); }
             return tree.instances;
         }
@@ -324,7 +324,7 @@ namespace Ixveren
         {
             this.createInstance(tree, "string");
 
-            fixed (void* pointer = Encoding.GetEncoding("shift_jis").GetBytes(UtilityForServer.getIPAddress()))
+            fixed (void* pointer = Encoding.GetEncoding("shift_jis").GetBytes(UtilityForServer.getIPAddress() + "\0"))
             { Unmanaged.I.entry<Unmanaged.vpp>("set__string").Invoke(pointer, tree.instances[0].pointer); }
             return tree.instances;
         }
@@ -333,7 +333,7 @@ namespace Ixveren
         {
             this.createInstance(tree, "string");
 
-            fixed (void* pointer = Encoding.GetEncoding("shift_jis").GetBytes(Path.GetFullPath("..\\..\\..\\..\\..")))
+            fixed (void* pointer = Encoding.GetEncoding("shift_jis").GetBytes(Path.GetFullPath("..\\..\\..\\..\\..") + "\0"))
             { Unmanaged.I.entry<Unmanaged.vpp>("set__string").Invoke(pointer, tree.instances[0].pointer); }
             return tree.instances;
         }
@@ -342,7 +342,7 @@ namespace Ixveren
         {
             this.createInstance(tree, "string");
 
-            fixed (void* pointer = Encoding.GetEncoding("shift_jis").GetBytes(this.originalScript))
+            fixed (void* pointer = Encoding.GetEncoding("shift_jis").GetBytes(this.originalScript + "\0"))
             { Unmanaged.I.entry<Unmanaged.vpp>("set__string").Invoke(pointer, tree.instances[0].pointer); }
             return tree.instances;
         }
@@ -351,7 +351,7 @@ namespace Ixveren
         {
             this.createInstance(tree, "string");
 
-            fixed (void* pointer = Encoding.GetEncoding("shift_jis").GetBytes(Path.GetFileNameWithoutExtension(this.filePath)))
+            fixed (void* pointer = Encoding.GetEncoding("shift_jis").GetBytes(Path.GetFileNameWithoutExtension(this.filePath) + "\0"))
             { Unmanaged.I.entry<Unmanaged.vpp>("set__string").Invoke(pointer, tree.instances[0].pointer); }
             return tree.instances;
         }
@@ -483,7 +483,7 @@ namespace Ixveren
                         using (BinaryWriter x = new BinaryWriter(System.IO.File.OpenWrite(path)))
                         { x.Write(oMemoryStream.ToArray()); }
                         this.createInstance(tree, "string");
-                        fixed (void* pointer = Encoding.GetEncoding("shift_jis").GetBytes(path))
+                        fixed (void* pointer = Encoding.GetEncoding("shift_jis").GetBytes(path + "\0"))
                         { Unmanaged.I.entry<Unmanaged.vpp>("set__string").Invoke(pointer, tree.instances[0].pointer); }
                     }
                 }
@@ -528,7 +528,7 @@ namespace Ixveren
             for (int i = 0; i < results.Length; ++i)
             {
                 tree.instances.Add(createInstance("string"));
-                fixed (void* pointer = Encoding.GetEncoding("shift_jis").GetBytes(results[i]))
+                fixed (void* pointer = Encoding.GetEncoding("shift_jis").GetBytes(results[i] + "\0"))
                 { Unmanaged.I.entry<Unmanaged.vpp>("set__string").Invoke(pointer, tree.instances[i].pointer); }
             }
             return tree.instances;

@@ -47,13 +47,13 @@ namespace Ixveren
 
 				traverse(root, (IxverenTree t) =>
 				{
-					if(t.Type==ScriptLexer.FUNCTION) scopes[t.GetChild(1).Text + "____" + t.GetChild(2).ChildCount.ToString()] = new Variable[parser.ID2index.Count];
-					if(t.Type==ScriptLexer.CALL) try{ t.function = parser.functions[t.functionName + "____" + (t.ChildCount-1).ToString()]; }catch{}
-					if(t.Type==ScriptLexer.AND || t.Type==ScriptLexer.OR){ createInstance(t, "int"); }
+					if(t.Type==ScriptLexer.DEFINE) scopes[t.GetChild(1).Text + "____" + t.GetChild(2).ChildCount.ToString()] = new Variable[parser.ID2index.Count];
+					if(t.Type==ScriptLexer.CALL_function) try{ t.function = parser.functions[t.functionName + "____" + (t.ChildCount-1).ToString()]; }catch{}
+					if(t.Type==ScriptLexer.ANDAND || t.Type==ScriptLexer.OROR){ createInstance(t, "int"); }
 					if(t.Type==ScriptLexer.DOUBLE){ createInstance(t, "double"); t.DOUBLE=double.Parse(t.Text); }
 					if(t.Type==ScriptLexer.INT){ createInstance(t, "int"); t.INT=int.Parse(t.Text); }
-					if(t.Type==ScriptLexer.BIN){ createInstance(t, "int"); t.INT=System.Convert.ToInt32(t.Text.Replace("0B","").Replace("0b",""), 2); }
-					if(t.Type==ScriptLexer.HEX){ createInstance(t, "int"); t.INT=System.Convert.ToInt32(t.Text, 16); }
+					if(t.Type==ScriptLexer.BINARY){ createInstance(t, "int"); t.INT=System.Convert.ToInt32(t.Text.Replace("0B","").Replace("0b",""), 2); }
+					if(t.Type==ScriptLexer.HEXADECIMAL){ createInstance(t, "int"); t.INT=System.Convert.ToInt32(t.Text, 16); }
 					if(t.Type==ScriptLexer.STRING)
 					{
 						createInstance(t, "string");
@@ -138,9 +138,7 @@ namespace Ixveren
 							var size = Unmanaged.I.entry<Unmanaged.ip>("size__vector_TupleElement").Invoke(variable.pointer);
 							for(int i=0; i<size; ++i)
 							{
-								var cs = new String('\0', 64);
-								void* p;
-								Unmanaged.I.entry<vppps>("getByIndex__vector_TupleElement").Invoke(variable.pointer, &i, &p, cs);
+								void* p = Unmanaged.I.entry<Unmanaged.ppp>("getByIndex__vector_TupleElement").Invoke(variable.pointer, &i);
 								referenced.Add(new IntPtr(Unmanaged.I.entry<Unmanaged.pp>("get__TupleElement_pointer").Invoke(p)));
 							}
 						}
@@ -188,7 +186,7 @@ namespace Ixveren
 		public unsafe Variable exec(IxverenTree tree)
 		{
 			if(bStop) throw new Exception("The user stopped.");
-			if(tree.Type!=ScriptLexer.FUNCTION && tree.Type!=ScriptLexer.BLOCK)
+			if(tree.Type!=ScriptLexer.DEFINE && tree.Type!=ScriptLexer.BLOCK)
 			{
 				if(0<=startPoint && tree.Line-1-beginEndAndDefinition.Last().Key.Item1<startPoint) return null;
 				if(0<=startPoint) startPoint = -2;
@@ -214,20 +212,20 @@ namespace Ixveren
 						for(var i=0; i<num; ++i) assign(tree.GetChild(i), output[i]);
 					}
 				} return null;
-				case ScriptLexer.OP_ADD_ASSIGN:
-				case ScriptLexer.OP_SUB_ASSIGN:
-				case ScriptLexer.OP_MUL_ASSIGN:
-				case ScriptLexer.OP_DIV_ASSIGN:
-				case ScriptLexer.OP_MOD_ASSIGN:
-				case ScriptLexer.OP_CWISE_MUL_ASSIGN:
+				case ScriptLexer.ASSIGN_ADD:
+				case ScriptLexer.ASSIGN_SUB:
+				case ScriptLexer.ASSIGN_MUL:
+				case ScriptLexer.ASSIGN_DIV:
+				case ScriptLexer.ASSIGN_MOD:
+				case ScriptLexer.ASSIGN_CWISEMUL:
 				{
 					string operation = "";
-					if(tree.Type==ScriptLexer.OP_ADD_ASSIGN) operation = "add";
-					if(tree.Type==ScriptLexer.OP_SUB_ASSIGN) operation = "sub";
-					if(tree.Type==ScriptLexer.OP_MUL_ASSIGN) operation = "mul";
-					if(tree.Type==ScriptLexer.OP_DIV_ASSIGN) operation = "div";
-					if(tree.Type==ScriptLexer.OP_MOD_ASSIGN) operation = "mod";
-					if(tree.Type==ScriptLexer.OP_CWISE_MUL_ASSIGN) operation = "cwiseMul";
+					if(tree.Type==ScriptLexer.ASSIGN_ADD) operation = "add";
+					if(tree.Type==ScriptLexer.ASSIGN_SUB) operation = "sub";
+					if(tree.Type==ScriptLexer.ASSIGN_MUL) operation = "mul";
+					if(tree.Type==ScriptLexer.ASSIGN_DIV) operation = "div";
+					if(tree.Type==ScriptLexer.ASSIGN_MOD) operation = "mod";
+					if(tree.Type==ScriptLexer.ASSIGN_CWISEMUL) operation = "cwiseMul";
 
 					var leftSide = exec(tree.GetChild(0));
 					var rightSide = exec(tree.GetChild(1));
@@ -235,10 +233,10 @@ namespace Ixveren
 					setUpdatedFlag(tree.GetChild(0));
 				} return null;
 
-				case ScriptLexer.CALL_ST:
-				case ScriptLexer.CALL_UI:
-				case ScriptLexer.CALL_SYS:
-				case ScriptLexer.CALL:
+				case ScriptLexer.CALL_parallel:
+				case ScriptLexer.CALL_ui:
+				case ScriptLexer.CALL_system:
+				case ScriptLexer.CALL_function:
 				{
 					var v = call(tree);
 					if(0<v.Count) return v[0];
@@ -305,19 +303,19 @@ namespace Ixveren
 				case ScriptLexer.CONTINUE: throw new ContinueException();
 				case ScriptLexer.RETURN: throw new ReturnException();
 
-				case ScriptLexer.AND:
-				case ScriptLexer.OR:
+				case ScriptLexer.ANDAND:
+				case ScriptLexer.OROR:
 				{
 					var num1 = *(int*)exec(tree.GetChild(0)).pointer;
-					if(0!=num1&&tree.Type==ScriptLexer.AND || 0==num1&&tree.Type==ScriptLexer.OR) num1 = *(int*)exec(tree.GetChild(1)).pointer;
+					if(0!=num1&&tree.Type==ScriptLexer.ANDAND || 0==num1&&tree.Type==ScriptLexer.OROR) num1 = *(int*)exec(tree.GetChild(1)).pointer;
 					*(int*)tree.instances[0].pointer = 0!=num1 ? 1 : 0;
 				} return tree.instances[0];
 				case ScriptLexer.EQ:{ return operation(tree, "eq"); }
-				case ScriptLexer.NEQ:{ return operation(tree, "ne"); }
-				case ScriptLexer.LESS:{ return operation(tree, "lt"); }
-				case ScriptLexer.GREATER:{ return operation(tree, "gt"); }
-				case ScriptLexer.LEQ:{ return operation(tree, "le"); }
-				case ScriptLexer.GEQ:{ return operation(tree, "ge"); }
+				case ScriptLexer.NE:{ return operation(tree, "ne"); }
+				case ScriptLexer.LT:{ return operation(tree, "lt"); }
+				case ScriptLexer.GT:{ return operation(tree, "gt"); }
+				case ScriptLexer.LE:{ return operation(tree, "le"); }
+				case ScriptLexer.GE:{ return operation(tree, "ge"); }
 				case ScriptLexer.ADD: { return operation(tree, "add");}
 				case ScriptLexer.SUB:
 				{
@@ -334,8 +332,8 @@ namespace Ixveren
 				}
 				case ScriptLexer.DIV:{ return operation(tree, "div"); }
 				case ScriptLexer.MOD:{ return operation(tree, "mod"); }
-				case ScriptLexer.CWISE_MUL:{ return operation(tree, "cwiseMul"); }
-				case ScriptLexer.BITWISE_AND:
+				case ScriptLexer.CWISEMUL:{ return operation(tree, "cwiseMul"); }
+				case ScriptLexer.AND:
 				{
 					if(tree.ChildCount==1)
 					{
@@ -346,7 +344,7 @@ namespace Ixveren
 					}
 					else return operation(tree, "and");
 				}
-				case ScriptLexer.CARET:
+				case ScriptLexer.POW:
 				{
 					return operation(tree, "pow");
 				}
@@ -358,8 +356,8 @@ namespace Ixveren
 					functionPointer<vpp>(tree, functionName + tree.instances[0].type).Invoke(child.pointer, tree.instances[0].pointer);
 				} return tree.instances[0];
 
-				case ScriptLexer.DEREFERENCE_MEMBER:
-				case ScriptLexer.DEREFERENCE_FUNCTION:
+				case ScriptLexer.DOT:
+				case ScriptLexer.ARROW:
 				{
 					var child1Value = exec(tree.GetChild(0));
 					var bytes = new byte[64];
@@ -367,13 +365,13 @@ namespace Ixveren
 					fixed (void* bytesp = bytes) functionPointer<vppp>(tree, child1Value.type + "____" + tree.GetChild(1).Text).Invoke(child1Value.pointer, &pointer, bytesp);
 					return new Variable(Encoding.ASCII.GetString(bytes).TrimEnd('\0'), pointer);
 				}
-				case ScriptLexer.INDEX_OPERATOR:
+				case ScriptLexer.ELEMENT:
 				{
 					var child1Value = exec(tree.GetChild(0));
 					var child2Value = exec(tree.GetChild(1));
 					void* pointer;
-					var index = new String('\0', 64);
-					functionPointer<vppps>(tree, "getByIndex__" + child1Value.type).Invoke(child1Value.pointer, child2Value.pointer, &pointer, index);
+					var index = child1Value.type.Substring(child1Value.type.StartsWith("vector_") ? 7 : 11);
+					pointer = functionPointer<Unmanaged.ppp>(tree, "getByIndex__" + child1Value.type).Invoke(child1Value.pointer, child2Value.pointer);
 					var variable = new Variable(index.TrimEnd('\0'), pointer);
 					variable.updated = child1Value.updated;
 					if(variable.type=="TupleElement")
@@ -389,13 +387,13 @@ namespace Ixveren
 				case ScriptLexer.DOUBLE:
 				{	*(double*)tree.instances[0].pointer = tree.DOUBLE;
 				} return tree.instances[0];
-				case ScriptLexer.IDENT:
+				case ScriptLexer.ID:
 				{
 					var currentValue = currentScope[tree.index];
 					return currentValue!=null ? currentValue : unknownVariable(tree);
 				}
-				case ScriptLexer.BIN:
-				case ScriptLexer.HEX:
+				case ScriptLexer.BINARY:
+				case ScriptLexer.HEXADECIMAL:
 				case ScriptLexer.INT:
 				{	*(int*)tree.instances[0].pointer = tree.INT;
 				} return tree.instances[0];
@@ -403,7 +401,7 @@ namespace Ixveren
 				{
 					fixed(void* strp = tree.STRING) functionPointer<vpp>(tree, "set__string").Invoke(strp, tree.instances[0].pointer);
 				} return tree.instances[0];
-				case ScriptLexer.LIST:
+				case ScriptLexer.ARRAY_INIT:
 				{
 					var values = new List<Variable>();
 					for(var i=0; i<tree.ChildCount; ++i) values.Add(exec(tree.GetChild(i)));
@@ -413,14 +411,12 @@ namespace Ixveren
 					for(var i=0; i<tree.ChildCount; ++i)
 					{
 						if(values[i].type!=type) exception(tree, values[i].type + " can't be converted to " + type);
-						void* elementp;
-						var index = new String('\0', 64);
-						Unmanaged.I.entry<vppps>("getByIndex__vector_" + type).Invoke(tree.instances[0].pointer, &i, &elementp, index);
+						void* elementp = Unmanaged.I.entry<Unmanaged.ppp>("getByIndex__vector_" + type).Invoke(tree.instances[0].pointer, &i);
 						
 						Unmanaged.I.entry<Unmanaged.vpp>("copy__" + type).Invoke(values[i].pointer, elementp);
 					}
 				} return tree.instances[0];
-				case ScriptLexer.TUPLE:
+				case ScriptLexer.TUPLE_INIT:
 				{
 					var values = new List<Variable>();
 					for(var i=0; i<tree.ChildCount; ++i) values.Add(exec(tree.GetChild(i)));
@@ -429,10 +425,8 @@ namespace Ixveren
 
 					for(var i=0; i<tree.ChildCount; ++i)
 					{
-						void* elementp;
-						var index = new String('\0', 64);
-						Unmanaged.I.entry<vppps>("getByIndex__vector_TupleElement").Invoke(tree.instances[0].pointer, &i, &elementp, index);
-						fixed(void* p = Encoding.GetEncoding("shift_jis").GetBytes(values[i].type))
+						void* elementp = Unmanaged.I.entry<Unmanaged.ppp>("getByIndex__vector_TupleElement").Invoke(tree.instances[0].pointer, &i);
+						fixed(void* p = Encoding.GetEncoding("shift_jis").GetBytes(values[i].type + "\0"))
 							Unmanaged.I.entry<Unmanaged.vppp>("set__TupleElement").Invoke(elementp, p, values[i].pointer);
 					}
 				} return tree.instances[0];
@@ -455,7 +449,7 @@ namespace Ixveren
 					var variable = e.Message.Split('"')[1];
 					var tree = leftTree;
 					var typeForVariable = "";
-					while(tree.Type==ScriptLexer.INDEX_OPERATOR)
+					while(tree.Type==ScriptLexer.ELEMENT)
 					{
 						var type = exec(tree.GetChild(1)).type;
 						switch (type)
@@ -508,7 +502,7 @@ namespace Ixveren
 		{
 			switch (tree.Type)
 			{
-				case ScriptLexer.CALL:
+				case ScriptLexer.CALL_function:
 				{
 					var inputs = new Variable[tree.ChildCount - 1];
 					for (int i = 0; i < inputs.Length; ++i)
@@ -568,11 +562,11 @@ namespace Ixveren
 
 					return tree.instances;
 				}
-				case ScriptLexer.CALL_ST:
+				case ScriptLexer.CALL_parallel:
 					return parallel(tree, tree.functionName);
-				case ScriptLexer.CALL_UI:
+				case ScriptLexer.CALL_ui:
 					return ui(tree, tree.functionName);
-				case ScriptLexer.CALL_SYS:
+				case ScriptLexer.CALL_system:
 				{
 					switch (tree.functionName)
 					{
@@ -646,6 +640,7 @@ namespace Ixveren
 						}
 						case "system.loadUnmanagedDLL": { return new List<Variable>(); }
 						case "system.messageBox":{ return messageBox(tree); }
+						case "system.modifySelectedIndex":{ return modifySelectedIndex(tree); }
 						case "system.modifyText":{ return modifyText(tree); }
 						case "system.PDF":{ return PDF(tree); }
 						case "system.receiveEmail":{ return receiveEmail(tree); }
@@ -655,7 +650,7 @@ namespace Ixveren
 						case "system.type":
 						{
 							createInstance(tree, "string");
-							fixed(void* p = Encoding.GetEncoding("shift_jis").GetBytes(exec(tree.GetChild(1)).type))
+							fixed(void* p = Encoding.GetEncoding("shift_jis").GetBytes(exec(tree.GetChild(1)).type + "\0"))
 								Unmanaged.I.entry<Unmanaged.vpp>("set__string").Invoke(p, tree.instances[0].pointer);
 						} return tree.instances;
 						case "system.upload":
@@ -706,7 +701,7 @@ namespace Ixveren
 		// "Math.DISTANCE" -> "Cpp\\modules\\Math\\DISTANCE"
 		public static string functionNameToFile(string name)
 		{
-			return "Cpp\\modules\\" + name.Replace(".", "\\");
+			return @"..\..\..\..\..\Cpp\modules\" + name.Replace(".", "\\");
 		}
 		protected virtual List<Variable> close(IxverenTree tree){ exception(tree, "\"" + "close" + "()\" is not implemented"); return null; }
 		protected virtual List<Variable> createMD5Hash(IxverenTree tree){ exception(tree, "\"" + "createMD5Hash" + "()\" is not implemented"); return null; }
@@ -739,8 +734,8 @@ namespace Ixveren
 				for(int i = Unmanaged.I.entry<Unmanaged.ip>("size__" + mapOrVector.type).Invoke(mapOrVector.pointer), ie = 0; ie < i; ++ie)
 				{
 					void* pointer;
-					var index = new String('\0', 64);
-					Unmanaged.I.entry<vppps>("getByIndex__" + mapOrVector.type).Invoke(mapOrVector.pointer, &ie, &pointer, index);
+					var index = mapOrVector.type.Substring(mapOrVector.type.StartsWith("vector_") ? 7 : 11);
+					pointer = Unmanaged.I.entry<Unmanaged.ppp>("getByIndex__" + mapOrVector.type).Invoke(mapOrVector.pointer, &ie);
 					currentScope[tree.GetChild(0).index] = new Variable(index.TrimEnd('\0'), pointer);
 					try{ exec(tree.GetChild(2)); }catch(ContinueException){}
 				}

@@ -10,7 +10,7 @@ namespace Ixveren
 {
     class MatrixViewer2 : Viewer
     {
-        Image image;
+        public Image image;
         Grid grid;
 
         int numberOfComboBoxes;
@@ -301,11 +301,11 @@ namespace Ixveren
         }
 
 
-        class Image
+        public class Image
         {
             MatrixViewer2 parent;
             public PictureBox picture;
-            double zoom;
+            public double zoom;
             string mode;
 
             Point dragPoint = new Point(-1, -1);

@@ -2789,18 +2789,21 @@ public class ScriptParser : Parser
 		private const string DFA11_eofS =
 			"\x10\uffff";
 		private const string DFA11_minS =
-			"";
+			"\x01\x12\x01\uffff\x01\x08\x0b\uffff\x01\x2a\x01\x08";
 		private const string DFA11_maxS =
-			"";
+			"\x01\x4a\x01\uffff\x01\x42\x0b\uffff\x01\x2a\x01\x42";
 		private const string DFA11_acceptS =
-			"";
+			"\x01\uffff\x01\x01\x01\uffff\x01\x02\x01\x03\x01\x04\x01\x05\x01\x06\x01\x07\x01\x08\x01"+
+			"\x09\x01\x0a\x01\x0b\x01\x0c\x02\uffff";
 		private const string DFA11_specialS =
 			"\x10\uffff}>";
 		private static readonly string[] DFA11_transitionS =
 			{
+				"\x01\x04\x07\uffff\x01\x05\x08\uffff\x01\x08\x02\x09\x04\uffff\x01\x02\x01\x0a\x0b\uffff"+
+				"\x01\x06\x05\uffff\x01\x0c\x02\uffff\x01\x03\x02\uffff\x01\x01\x02\uffff\x03\x07\x01"+
+				"\x0d\x01\x0b",
 				"",
-				"",
-				"",
+				"\x08\x03\x0e\uffff\x01\x0e\x01\uffff\x01\x03\x1f\uffff\x01\x07\x01\uffff\x01\x03",
 				"",
 				"",
 				"",
@@ -2813,7 +2816,7 @@ public class ScriptParser : Parser
 				"",
 				"",
 				"\x01\x0f",
-				""
+				"\x08\x03\x0e\uffff\x01\x0e\x01\uffff\x01\x03\x1f\uffff\x01\x07\x01\uffff\x01\x03"
 			};
 
 		private static readonly short[] DFA11_eot = DFA.UnpackEncodedString(DFA11_eotS);
@@ -2860,17 +2863,20 @@ public class ScriptParser : Parser
 		private const string DFA38_eofS =
 			"\x0d\uffff";
 		private const string DFA38_minS =
-			"";
+			"\x01\x10\x01\x04\x09\uffff\x01\x2a\x01\x04";
 		private const string DFA38_maxS =
-			"";
+			"\x01\x4a\x01\x4b\x09\uffff\x01\x2a\x01\x4b";
 		private const string DFA38_acceptS =
-			"";
+			"\x02\uffff\x01\x01\x01\x02\x01\x03\x01\x04\x01\x05\x01\x06\x01\x07\x01\x08\x01\x09\x02\uffff";
 		private const string DFA38_specialS =
 			"\x0d\uffff}>";
 		private static readonly string[] DFA38_transitionS =
 			{
-				"",
-				"",
+				"\x01\x05\x0e\uffff\x01\x03\x01\x0a\x08\uffff\x01\x06\x01\x01\x01\uffff\x01\x04\x0c\uffff"+
+				"\x01\x08\x06\uffff\x01\x07\x05\uffff\x03\x02\x01\uffff\x01\x09",
+				"\x03\x07\x01\uffff\x01\x07\x12\uffff\x01\x07\x01\uffff\x01\x07\x01\x0b\x01\uffff"+
+				"\x01\x07\x01\uffff\x01\x07\x04\uffff\x02\x07\x04\uffff\x02\x07\x01\uffff\x03\x07\x01"+
+				"\uffff\x03\x07\x03\uffff\x02\x07\x03\uffff\x01\x07\x01\x02\x04\x07\x06\uffff\x01\x07",
 				"",
 				"",
 				"",
@@ -2881,7 +2887,9 @@ public class ScriptParser : Parser
 				"",
 				"",
 				"\x01\x0c",
-				""
+				"\x03\x07\x01\uffff\x01\x07\x12\uffff\x01\x07\x01\uffff\x01\x07\x01\x0b\x01\uffff"+
+				"\x01\x07\x01\uffff\x01\x07\x04\uffff\x02\x07\x04\uffff\x02\x07\x01\uffff\x03\x07\x01"+
+				"\uffff\x03\x07\x03\uffff\x02\x07\x03\uffff\x01\x07\x01\x02\x04\x07\x06\uffff\x01\x07"
 			};
 
 		private static readonly short[] DFA38_eot = DFA.UnpackEncodedString(DFA38_eotS);

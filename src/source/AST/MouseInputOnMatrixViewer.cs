@@ -32,8 +32,8 @@ namespace Ixveren
                 string key = "root;" + nameOfVariable + ";" + variable.type;
                 if (Viewers.I.viewers.ContainsKey(key))
                     Viewers.I.viewers[key].intentionalClose();
-                gui = new MatrixViewer(key, property, 0);
-                PictureBox pictureBox = ((MatrixViewer)gui).image.picture;
+                gui = new MatrixViewer2(key, property);
+                PictureBox pictureBox = ((MatrixViewer2)gui).image.picture;
                 pictureBox.MouseDoubleClick += delegate (object sender, MouseEventArgs e)
                 {
                     if (e.Button == MouseButtons.Left)
@@ -56,7 +56,7 @@ namespace Ixveren
                 };
                 pictureBox.MouseMove += delegate (object sender, MouseEventArgs e)
                 {
-                    double zoom = ((MatrixViewer)gui).image.zoom;
+                    double zoom = ((MatrixViewer2)gui).image.zoom;
                     x = (int)(e.X / zoom);
                     y = (int)(e.Y / zoom);
                     flags[0] = flags[1] = 1;

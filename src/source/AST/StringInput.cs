@@ -16,7 +16,7 @@ namespace Ixveren
         }
         unsafe protected override void update()
         {
-            fixed (void* ptr = System.Text.Encoding.GetEncoding("shift_jis").GetBytes(output))
+            fixed (void* ptr = System.Text.Encoding.GetEncoding("shift_jis").GetBytes(output + "\0"))
                 Unmanaged.I.entry<Unmanaged.vpp>("set__string")(ptr, instances[0].pointer);
         }
     }

@@ -13,7 +13,7 @@ namespace Ixveren
             var expectedNames = new Dictionary<string, int>();
             foreach (var file in Directory.GetFiles(@"..\..\..\..\..\Cpp\modules", "*.cpp", SearchOption.AllDirectories))
             {
-                var name = file.Split(new string[] { @"\Cpp\modules\", "____" }, StringSplitOptions.None)[1].Replace('\\', '.');
+                var name = file.Replace(@"\/", "/").Replace('/', '\\').Split(new string[] { @"\Cpp\modules\", "____" }, StringSplitOptions.None)[1].Replace('\\', '.');
                 expectedNames[name] = -1;
             }
             foreach (var file in Directory.GetFiles(@"..\..\..\..\..\Script", "*.xml", SearchOption.AllDirectories))

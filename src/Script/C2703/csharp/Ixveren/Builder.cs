@@ -60,6 +60,7 @@ namespace Ixveren
                 {
                     Thread.Sleep(1);
                 }
+                Interlocked.Add(ref GlobalVariablesOfBuilder.numberOfThreads, 1);
                 new Thread(build).Start();
             }
         }
@@ -76,12 +77,11 @@ namespace Ixveren
 
         void build()
         {
-            Interlocked.Add(ref GlobalVariablesOfBuilder.numberOfThreads, 1);
             InterpreterOnServer.I.stop();
             var dll_path = Path.ChangeExtension(this.path, ".dll");
             foreach (ProcessModule pm in Process.GetCurrentProcess().Modules)
             {
-                if (dll_path == pm.FileName)
+                if (Path.GetFullPath(dll_path) == pm.FileName)
                 {
                     while (Unmanaged.FreeLibrary(pm.BaseAddress)) ;
                     break;
