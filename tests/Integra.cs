@@ -46,7 +46,7 @@ namespace IntegraTests
                 Assert.True(DateTime.Now < end, "timed out");
         }
 
-        public static MenuItem menu(string name) { return ScriptEditor.I.Menu.MenuItems.Find(name, true)[0]; }
+        public static MenuItem menu(string name) { return ScriptEditor.I.Menu.MenuItems.Find(name, true).Last(); }
 
         // Types the script into the selected tab, clicks the menu item and waits for the run's end; returns what it printed.
         public static string run(string script, string item = "Run", int cursorLine = 0)

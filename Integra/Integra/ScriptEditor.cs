@@ -21,7 +21,8 @@ namespace Ixveren
 		public List<CppEditor> cppEditors = new List<CppEditor>();
 		public Server server;
 		public bool bClose;
-		public int output = Process.GetCurrentProcess().Id;
+		// The console is the terminal that started the program: its process (the parent), which Interaction.AppActivate brings forward.
+		public int output = int.Parse(File.ReadAllText("/proc/self/stat").Split(')')[1].Split(' ')[2]);
 		Conversation conversation;
 		TabControl tabs = new TabControl { Dock = DockStyle.Fill };
 		MenuItem profile;
