@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Windows.Forms;
 using Ixveren;
@@ -40,10 +41,10 @@ namespace IntegraTests
         public static void ui(Action action) { Assert.True(started); ScriptEditor.I.Invoke(action); }
         public static T ui<T>(Func<T> function) { Assert.True(started); return (T)ScriptEditor.I.Invoke(function); }
 
-        public static void until(Func<bool> condition, int seconds = 30)
+        public static void until(Func<bool> condition, int seconds = 30, [CallerLineNumber] int line = 0)
         {
             for (var end = DateTime.Now.AddSeconds(seconds); !condition(); Thread.Sleep(20))
-                Assert.True(DateTime.Now < end, "timed out");
+                Assert.True(DateTime.Now < end, "timed out at line " + line);
         }
 
         public static MenuItem menu(string name) { return ScriptEditor.I.Menu.MenuItems.Find(name, true).Last(); }

@@ -229,6 +229,7 @@ namespace Ixveren
                 });
                 parent.Controls.Add(grid = new DataGridView()
                 {
+                    AllowUserToAddRows = false,
                     ColumnCount = columnCount,
                     Font        = new System.Drawing.Font("Consolas", float.Parse(parent.Controls["Panel"].Controls["Font size TextBox"].Text)),
                     RowCount    = rowCount,

@@ -1,4 +1,4 @@
-using System.Collections.Generic;
+using System.Collections.Concurrent;
 using System.Linq;
 using System.Windows.Forms;
 
@@ -10,7 +10,12 @@ namespace Ixveren
         static Viewers instance = new Viewers();
         public static Viewers I { get { return instance; } }
 
-        public Dictionary<string, Viewer> viewers = new Dictionary<string, Viewer>();
+        // Read by the interpreter's thread while the UI thread adds and removes viewers.
+        public Table viewers = new Table();
+        public class Table : ConcurrentDictionary<string, Viewer>
+        {
+            public void Remove(string key) { Viewer viewer; TryRemove(key, out viewer); }
+        }
         public SerializableHashtable properties = new SerializableHashtable();
 
         public static string scope(string key) { return key.Split(';')[0]; }
