@@ -246,7 +246,7 @@ namespace Ixveren
 			tokens.Fill();
 			var markers = new List<int> { 0 };
 			markers.AddRange(tokens.GetTokens().Where(t => t.Type == ScriptLexer.SECTION && 0 < t.Line - 1).Select(t => t.Line - 1));
-			markers.Add(rtb.Lines.Length);
+			markers.Add(rtb.Lines.Length - (rtb.Text.EndsWith("\n") ? 1 : 0));
 			int i = markers.FindLastIndex(m => m <= rtb.GetLineFromCharIndex(rtb.SelectionStart)) + move;
 			return 0 <= i && i + 1 < markers.Count ? Tuple.Create(markers[i], markers[i + 1]) : null;
 		}
