@@ -15,7 +15,7 @@ namespace IntegraTests
     // in a fresh workspace (the layout its relative paths expect), the stand-ins of stubs/ on the PATH.
     static class Integra
     {
-        public static readonly string stubs = Path.GetFullPath(AppDomain.CurrentDomain.BaseDirectory + "../../../../stubs");
+        public static readonly string stubs = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs"));
         public static readonly string workspace = Path.Combine(Path.GetTempPath(), "integra-" + Guid.NewGuid().ToString("N"));
         public static readonly StringWriter console = new StringWriter();
         static readonly bool started = start();

@@ -523,6 +523,7 @@ namespace Ixveren
 								tree.nameOfModule = name; break;
 							}
 						}
+						if(candidates.IndexOf(tree.nameOfModule)<0 && autoCodeGenerator(tree, inputs)) exception(tree, "\"" + tree.functionName + "\" is created: run the script again");
 						try{ tree.destructor = (IxverenTree.v)Marshal.GetDelegateForFunctionPointer(Unmanaged.I.entries[tree.nameOfModule.Replace('.', '_') + "____destructor"], typeof(IxverenTree.v)); }catch{}
 
 						{

@@ -31,12 +31,14 @@ namespace Ixveren
 		public Dictionary<string, IntPtr> entries = new Dictionary<string, IntPtr>();
 		public Dictionary<string, string> entryTypes = new Dictionary<string, string>();
 		Dictionary<string, Delegate> delegates = new Dictionary<string, Delegate>();
+		Dictionary<string, DateTime> loadedVersions = new Dictionary<string, DateTime>();
 
 		[DllImport("libdl.so.2")] static extern IntPtr dlopen(string file, int mode);
 		[DllImport("libdl.so.2")] static extern IntPtr dlsym(IntPtr handle, string name);
 		[DllImport("libdl.so.2")] static extern int dlclose(IntPtr handle);
 		[DllImport("libdl.so.2")] static extern IntPtr dlerror();
 		[DllImport("libdl.so.2")] static extern int dladdr(IntPtr address, out DlInfo info);
+		[DllImport("libdl.so.2")] static extern int dlinfo(IntPtr handle, int request, out IntPtr linkMap);
 		struct DlInfo { public IntPtr fileName, fileBase, symbolName, symbolAddress; }
 
 		Unmanaged()
@@ -58,6 +60,11 @@ namespace Ixveren
 					libraries.AddRange(Directory.GetFiles(@"..\..\..\..\..\Cpp\modules", "*.dll", SearchOption.AllDirectories).Select(Path.GetFullPath));
 				foreach (var library in libraries)
 				{
+					// A library rebuilt since it was loaded is unloaded first, so that the rebuilt one is loaded.
+					IntPtr old, linkMap;
+					if (loadedVersions.ContainsKey(library) && loadedVersions[library] != File.GetLastWriteTime(library) && (old = dlopen(library, 4 | 1)) != IntPtr.Zero && dlinfo(old, 2, out linkMap) == 0)
+						while (FreeLibrary(Marshal.ReadIntPtr(linkMap))) ;
+					loadedVersions[library] = File.GetLastWriteTime(library);
 					var handle = dlopen(library, 2);
 					if (handle == IntPtr.Zero)
 					{

@@ -81,7 +81,7 @@ namespace Ixveren
             var dll_path = Path.ChangeExtension(this.path, ".dll");
             foreach (ProcessModule pm in Process.GetCurrentProcess().Modules)
             {
-                if (Path.GetFullPath(dll_path) == pm.FileName)
+                if (dll_path == pm.FileName)
                 {
                     while (Unmanaged.FreeLibrary(pm.BaseAddress)) ;
                     break;
