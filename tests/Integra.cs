@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.IO.Pipes;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
@@ -18,6 +19,8 @@ namespace IntegraTests
         public static readonly string stubs = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../stubs"));
         public static readonly string workspace = Path.Combine(Path.GetTempPath(), "integra-" + Guid.NewGuid().ToString("N"));
         public static readonly StringWriter console = new StringWriter();
+        // The standard input, where the stand-in speech recognizer hears what is typed.
+        public static StreamWriter microphone;
         static readonly bool started = start();
 
         static bool start()
@@ -27,6 +30,9 @@ namespace IntegraTests
             Environment.CurrentDirectory = bin;
             Environment.SetEnvironmentVariable("PATH", stubs + ":" + Environment.GetEnvironmentVariable("PATH"));
             Console.SetOut(console);
+            var pipe = new AnonymousPipeServerStream(PipeDirection.Out);
+            Console.SetIn(new StreamReader(new AnonymousPipeClientStream(PipeDirection.In, pipe.ClientSafePipeHandle)));
+            microphone = new StreamWriter(pipe) { AutoFlush = true };
             var shown = new ManualResetEvent(false);
             var thread = new Thread(() =>
             {

@@ -1,0 +1,153 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using Ixveren;
+using Xunit;
+
+namespace IntegraTests
+{
+    // What the program reaches outside itself: speech, a PDF, SVN, mail and FTP servers, foreachParallel's workers.
+    public class OutsideTests
+    {
+        // A line-based server for one client on this machine: the greeting, then an answer to each line (null ends it).
+        static Thread serve(int port, string greeting, Func<string, string> answer)
+        {
+            var listener = new TcpListener(IPAddress.Loopback, port);
+            listener.Start();
+            var thread = new Thread(() =>
+            {
+                using (var client = listener.AcceptTcpClient())
+                using (var reader = new StreamReader(client.GetStream()))
+                using (var writer = new StreamWriter(client.GetStream()) { NewLine = "\r\n", AutoFlush = true })
+                {
+                    writer.WriteLine(greeting);
+                    for (string line, reply; (line = reader.ReadLine()) != null && (reply = answer(line)) != null;)
+                        if (reply != "") writer.WriteLine(reply);
+                }
+                listener.Stop();
+            });
+            thread.Start();
+            return thread;
+        }
+
+        [Fact]
+        public void MailIsSentAndReceivedThroughServersOnThisMachine()
+        {
+            if (!File.ReadAllText("/etc/hosts").Contains(" mail.example")) File.AppendAllText("/etc/hosts", "\n127.0.0.1 mail.example\n");
+            var message = new StringBuilder();
+            bool data = false;
+            var smtp = serve(587, "220 mail.example", line =>
+            {
+                if (data) { if (line == ".") { data = false; return "250 queued"; } message.Append(line + "\r\n"); return ""; }
+                if (line.StartsWith("EHLO")) return "250-mail.example\r\n250 AUTH PLAIN";
+                if (line.StartsWith("AUTH")) return "235 accepted";
+                if (line == "DATA") { data = true; return "354 go on"; }
+                return line == "QUIT" ? null : "250 ok";
+            });
+            Integra.run("system.sendEmail(\"scripts@mail.example\", \"me@mail.example\", \"reply@mail.example\", \"The subject\", \"The body\");\n");
+            smtp.Join(10000);
+            Assert.Contains("Subject: The subject", message.ToString());
+
+            var pop3 = serve(110, "+OK ready", line =>
+            {
+                if (line == "STAT" || line == "LIST 1") return "+OK 1 " + message.Length;
+                if (line == "UIDL 1") return "+OK 1 first";
+                if (line == "RETR 1") return "+OK\r\n" + message + ".";
+                if (line == "CAPA") return "+OK\r\nUSER\r\n.";
+                return line == "QUIT" ? null : "+OK";
+            });
+            Integra.run("from, replyTo, subject, date, body = system.receiveEmail(\"me@mail.example\", \"secret\");\n");
+            pop3.Join(10000);
+            Assert.Equal(new[] { "scripts@mail.example", "reply@mail.example", "The subject", "The body" }, new[] { "from", "replyTo", "subject", "body" }.Select(Integra.text));
+        }
+
+        [Fact]
+        public void UploadStoresTheFileOnAnFtpServer()
+        {
+            var folder = Path.Combine(Integra.workspace, "ftp");
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Integra.workspace + "/Export/report.txt", "uploaded");
+            using (var server = Process.Start(new ProcessStartInfo("/usr/bin/python3", "-m pyftpdlib -i 127.0.0.1 -p 2121 -w -u user -P secret -d " + folder) { UseShellExecute = false, RedirectStandardError = true }))
+            {
+                Thread.Sleep(2000);
+                Assert.Contains("Upload File Complete", Integra.run("system.upload(\"ftp://127.0.0.1:2121\", \"" + Integra.workspace + "/Export/report.txt\", \"user\", \"secret\");\n"));
+                server.Kill();
+            }
+            Assert.Equal("uploaded", File.ReadAllText(folder + "/report.txt"));
+        }
+
+        [Fact]
+        public void SpeechIsSpokenAndHeard()
+        {
+            var folder = Path.Combine(Integra.workspace, "speaker");
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(folder + "/espeak-ng", "#!/bin/sh\necho \"$@\" >> " + folder + "/spoken\n");
+            RunExternalProgram.run("chmod", "+x " + folder + "/espeak-ng");
+            var path = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", folder + ":" + path);
+            try
+            {
+                Integra.run("system.speak(\"hello\");\n");
+                Integra.until(() => File.Exists(folder + "/spoken") && File.ReadAllText(folder + "/spoken").Contains("hello"));
+
+                Integra.ui(() => ScriptEditor.I.getSelectedRTB().inputDevicesProperties["ears"] = new SerializableHashtable { { "open", true } });
+                Integra.ui(() => { ScriptEditor.I.getSelectedRTB().Text = "n = 0;\nwhile (10, n == 0) { n, heard = ui.speechRecognition(\"ears\", {{\"hello\", \"hi\"}, {\"bye\"}}, \"\"); }\n"; Integra.menu("Run").PerformClick(); });
+                Integra.until(() => File.ReadAllText(folder + "/spoken").Contains("Speech recognition ears has started"));
+                Thread.Sleep(1000);
+                Integra.microphone.WriteLine("bye");
+                Integra.until(() => !InterpreterOnServer.I.bRun);
+                Assert.Equal(2, Integra.integer("n"));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+            }
+        }
+
+        [Fact]
+        public void APdfHoldsTheScriptsLines()
+        {
+            Integra.ui(() => ScriptEditor.I.open(@"..\..\..\..\..\Script\report.xml"));
+            var output = Integra.run("lines = {{1, 2}};\npaper = {320, 240};\npdf = system.PDF(lines, paper);\n");
+            Assert.EndsWith("Done\n", output);
+            var text = RunExternalProgram.run("pdftotext", Integra.text("pdf") + " -");
+            Assert.Contains("lines = {{1, 2}};", text);
+            Assert.Contains("paper = {320, 240};", text);
+        }
+
+        [Fact]
+        public void SaveAndCommitAddsTheFileToTheWorkingCopy()
+        {
+            var root = Path.Combine(Integra.workspace, "svn");
+            Directory.CreateDirectory(root);
+            RunExternalProgram.run("svnadmin", "create " + root + "/repository");
+            RunExternalProgram.run("svn", "checkout file://" + root + "/repository " + root + "/copy");
+            var editor = Integra.ui(() => { ScriptEditor.I.launchCppEditor(root + "/copy/tool.h"); return ScriptEditor.I.cppEditors.Last(); });
+            Integra.ui(() => editor.Menu.MenuItems[0].MenuItems[2].PerformClick());
+            Assert.Contains("tool.h", RunExternalProgram.run("svn", "list file://" + root + "/repository"));
+            Integra.ui(() => editor.Close());
+        }
+
+        [Fact]
+        public void ForeachParallelRunsWithAWorkerOrInPlace()
+        {
+            Assert.EndsWith("Done\n", Integra.run("v = {1, 2, 3};\ns = 0;\nforeachParallel (x in v) { s += x; }\n"));
+            Assert.Equal(6, Integra.integer("s"));
+            using (var worker = Process.Start(new ProcessStartInfo(Integra.stubs + "/worker", "50000") { UseShellExecute = false, RedirectStandardOutput = true }))
+            {
+                Integra.until(() => ScriptEditor.I.server.clients.Count == 1);
+                var output = Integra.run("s = 0;\nforeachParallel (x in v) { s += x; }\n");
+                worker.Kill();
+                Assert.EndsWith("Done\n", output);
+                Assert.DoesNotContain("Failure", output);
+                Assert.Equal(0, Integra.integer("s"));
+            }
+            ScriptEditor.I.server.clients.Clear();
+        }
+    }
+}
