@@ -40,7 +40,8 @@ namespace IntegraTests
                 var output = "";
                 integra.OutputDataReceived += (sender, e) => { lock (start) output += e.Data + "\n"; };
                 integra.BeginOutputReadLine();
-                Thread.Sleep(5000);
+                Integra.until(() => RunExternalProgram.run("xdotool", "search --name start.xml").Trim() != "", 60);
+                Thread.Sleep(1000);
                 integra.StandardInput.WriteLine("run");
                 Integra.until(() => { lock (start) return output.Contains("Done"); });
                 integra.StandardInput.WriteLine("good bye");
