@@ -62,9 +62,10 @@ namespace Ixveren
 				{
 					// A library rebuilt since it was loaded is unloaded first, so that the rebuilt one is loaded.
 					IntPtr old, linkMap;
-					if (loadedVersions.ContainsKey(library) && loadedVersions[library] != File.GetLastWriteTime(library) && (old = dlopen(library, 4 | 1)) != IntPtr.Zero && dlinfo(old, 2, out linkMap) == 0)
+					var version = File.GetLastWriteTime(library);
+					if (loadedVersions.ContainsKey(library) && loadedVersions[library] != version && (old = dlopen(library, 4 | 1)) != IntPtr.Zero && dlinfo(old, 2, out linkMap) == 0)
 						while (FreeLibrary(Marshal.ReadIntPtr(linkMap))) ;
-					loadedVersions[library] = File.GetLastWriteTime(library);
+					loadedVersions[library] = version;
 					var handle = dlopen(library, 2);
 					if (handle == IntPtr.Zero)
 					{
@@ -74,8 +75,9 @@ namespace Ixveren
 					foreach (Match match in Regex.Matches(RunExternalProgram.run("nm", "-D --defined-only \"" + library + "\""), @"^\w+ T (\S+)$", RegexOptions.Multiline))
 					{
 						var name = match.Groups[1].Value;
+						var last = name.LastIndexOf("__");
 						entries[name] = dlsym(handle, name);
-						if (0 < name.LastIndexOf("__")) entryTypes[name.Substring(0, name.LastIndexOf("__") + 2)] = name.Substring(name.LastIndexOf("__") + 2);
+						if (0 < last) entryTypes[name.Substring(0, last + 2)] = name.Substring(last + 2);
 					}
 				}
 			}
