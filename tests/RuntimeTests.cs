@@ -26,6 +26,7 @@ namespace IntegraTests
         [Fact]
         public void ContainersGrowAndAreIndexed()
         {
+            Integra.ui(() => InterpreterOnServer.I.initialize());
             Assert.EndsWith("Done\n", Integra.run("v = {1, 2, 3};\nv[5] = 9;\nm[\"k\"] = 2.5;\nkeys = system.keys(m);\nt = [1, \"x\"];\ns = t[1];\na = 4;\np = &a;\nc = *p;\nsum = 0;\nforeach (x in v) { sum += x; }\nw[2] = \"z\";\n"));
             Assert.Equal(6, Integra.size("v"));
             Assert.Equal(15, Integra.integer("sum"));
