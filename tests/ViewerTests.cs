@@ -64,5 +64,14 @@ namespace IntegraTests
             a = viewer("root;a;int");
             Integra.until(() => Integra.ui(() => a.Controls["Label"].Text == "2"));
         }
+
+        [Fact]
+        public void ARunThatViewsTwoVariablesEnds()
+        {
+            Integra.ui(() => { InterpreterOnServer.I.initialize(); ScriptEditor.I.getSelectedRTB().viewersProperties.Clear(); });
+            Assert.EndsWith("Done\n", Integra.run("a = 1;\nsystem.view(a);\nb = 2;\nsystem.view(b);\n"));
+            Viewer a = viewer("root;a;int"), b = viewer("root;b;int");
+            Integra.until(() => Integra.ui(() => a.Controls["Label"].Text == "1" && b.Controls["Label"].Text == "2"));
+        }
     }
 }

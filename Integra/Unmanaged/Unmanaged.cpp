@@ -4,6 +4,7 @@
 #include <cmath>
 #include <cstring>
 #include <map>
+#include <sstream>
 #include <string>
 #include <type_traits>
 #include <vector>
@@ -89,7 +90,20 @@ VALUES(SERIAL) SERIAL(ProgressBar)
 #define VIEW(T) \
 	API void* getTypeForTransfer__##T() { static string s = #T; return &s; } \
 	API void transfer__##T(void* src, void*, void* dst) { *(T*)dst = *(T*)src; }
-VALUES(VIEW)
+VIEW(int) VIEW(double) VIEW(string) NUMERIC_VECTORS(VIEW)
+// the string viewer's text of strings in vectors and of maps: {a, b} and a line "key: value" for each entry
+template<class T> string text(const T& x) {
+	std::ostringstream o;
+	if constexpr (isString<T>) o << x;
+	else if constexpr (isMap<T>) for (auto& e : x) o << e.first << ": " << text(e.second) << "\n";
+	else if constexpr (depth<T> > 0) { o << "{"; for (auto& e : x) o << (&e == &x[0] ? "" : ", ") << text(e); o << "}"; }
+	else o << x;
+	return o.str();
+}
+#define TEXT(T) \
+	API void* getTypeForTransfer__##T() { static string s = "string"; return &s; } \
+	API void transfer__##T(void* src, void*, void* dst) { *(string*)dst = text(*(T*)src); }
+TEXT(vector_string) TEXT(vector_vector_string) MAPS(TEXT)
 API void* getTypeForTransfer__ProgressBar() { static string s = "double"; return &s; }
 API void transfer__ProgressBar(void* src, void*, void* dst) { *(double*)dst = ((ProgressBar*)src)->value; }
 
@@ -241,7 +255,7 @@ template<int M, int C> void bitmap(const double* d, unsigned char* out, int rows
 				q[0] = clip((1.5 - std::fabs(t - 1)) * 255), q[3] = 255;
 			}
 			else {
-				q[2] = clip(f(p[0])), q[1] = clip(f(p[C > 1 ? 1 : 0])), q[0] = clip(f(p[C > 1 ? 2 : 0]));
+				q[2] = clip(f(p[0])), q[1] = clip(f(p[C > 1 ? 1 : 0])), q[0] = C == 2 ? 0 : clip(f(p[C > 1 ? 2 : 0]));
 				q[3] = C == 4 ? clip(f(p[C - 1])) : 255;
 			}
 		}
@@ -250,7 +264,7 @@ template<int M, int C> void bitmap(const double* d, unsigned char* out, int rows
 	API void bitmap__##M##__##C(double* data, unsigned char* out, int rows, int cols, int stride) { \
 		bitmap<M, C>(data, out, rows, cols, stride); \
 	}
-#define BITMAPS(M) BITMAP(M, 1) BITMAP(M, 3) BITMAP(M, 4)
+#define BITMAPS(M) BITMAP(M, 1) BITMAP(M, 2) BITMAP(M, 3) BITMAP(M, 4)
 BITMAPS(Standard) BITMAPS(Zero_becomes_128) BITMAPS(Normalization) BITMAPS(Multiply_255) BITMAPS(Jet_with_normalization)
 
 // 12. index into {none, SSE, SSE2, AVX, AVX2}

@@ -666,13 +666,12 @@ namespace Ixveren
                 if (!Viewers.I.properties.ContainsKey(triple))
                 { Viewers.I.properties[triple] = new SerializableHashtable(); }
                 var property = (SerializableHashtable)Viewers.I.properties[triple];
-                if (property.tryGetValue<bool>("open", false))
-                { Viewers.I.viewers[triple].bIntentionalClose = true; }
-                else
-                {
-                    property["open"] = true;
-                    while (!Viewers.I.viewers.ContainsKey(triple)) { Thread.Sleep(0); }
-                }
+                bool open = property.tryGetValue<bool>("open", false);
+                property["open"] = true;
+                while (!Viewers.I.viewers.ContainsKey(triple) && property.tryGetValue<bool>("open", false)) { this.waitForUpdatingViewers(); Thread.Sleep(0); }
+                Viewer viewer;
+                if (open && Viewers.I.viewers.TryGetValue(triple, out viewer))
+                { viewer.bIntentionalClose = true; }
             }
 
             return new List<Variable>();

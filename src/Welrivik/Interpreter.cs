@@ -162,6 +162,7 @@ namespace Ixveren
 			{
 				Unmanaged.I.entry<Unmanaged.v>("openGL_glFinish").Invoke();
 				objMutex.ReleaseMutex();
+				while(flagToWaitForViewers) Thread.Sleep(1);
 				objMutex.WaitOne();
 			}
 		}

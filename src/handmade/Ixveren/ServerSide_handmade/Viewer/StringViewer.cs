@@ -14,7 +14,8 @@ namespace Ixveren
 
         protected override unsafe void transfer(Variable variable)
         {
-            label.Text = Unmanaged.I.getString(variable.pointer);
+            Unmanaged.I.entry<Unmanaged.vppp>("transfer__" + variable.type)(variable.pointer, null, clone.pointer);
+            label.Text = Unmanaged.I.getString(clone.pointer);
             ClientSize = label.Size;
         }
 

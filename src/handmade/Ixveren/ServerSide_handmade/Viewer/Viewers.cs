@@ -54,7 +54,8 @@ namespace Ixveren
             { viewer.update(); }
         }
 
-        // The viewer is chosen by the variable's type and the native functions that exist for it.
+        // The viewer is chosen by the variable's type and the native functions that exist for it; the string viewer shows the text
+        // that the runtime makes of other values, and a type that no viewer shows stays closed.
         void create(string key, SerializableHashtable property)
         {
             string t = type(key);
@@ -66,6 +67,10 @@ namespace Ixveren
             { new MatrixViewer2(key, property); }
             else if (new[] { "byte", "short", "int", "long", "GLuint", "float", "double" }.Contains(t))
             { new NumberViewer(key, property); }
+            else if (Unmanaged.I.entries.ContainsKey("transfer__" + t))
+            { new StringViewer(key, property); }
+            else
+            { property["open"] = false; }
         }
 
         // The View menu: opens or closes the viewer of the variable at the cursor.
