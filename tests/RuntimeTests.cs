@@ -27,9 +27,10 @@ namespace IntegraTests
         public void ContainersGrowAndAreIndexed()
         {
             Integra.ui(() => InterpreterOnServer.I.initialize());
-            Assert.EndsWith("Done\n", Integra.run("v = {1, 2, 3};\nv[5] = 9;\nm[\"k\"] = 2.5;\nkeys = system.keys(m);\nt = [1, \"x\"];\ns = t[1];\na = 4;\np = &a;\nc = *p;\nsum = 0;\nforeach (x in v) { sum += x; }\nw[2] = \"z\";\n"));
+            Assert.EndsWith("Done\n", Integra.run("v = {1, 2, 3};\nv[5] = 9;\nm[\"k\"] = 2.5;\nkeys = system.keys(m);\nt = [1, \"x\"];\ns = t[1];\na = 4;\np = &a;\nc = *p;\nsum = 0;\nforeach (x in v) { sum += x; }\nw[2] = \"z\";\nn[\"a\"] = 1;\nn[\"b\"] = 2;\nvalues = 0;\nforeach (x in n) { values += x; }\n"));
             Assert.Equal(6, Integra.size("v"));
             Assert.Equal(15, Integra.integer("sum"));
+            Assert.Equal(3, Integra.integer("values"));
             Assert.Equal("map_string_double", Integra.variable("m").type);
             Assert.Equal(1, Integra.size("keys"));
             Assert.Equal("x", Integra.text("s"));

@@ -1,6 +1,8 @@
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Threading;
+using System.Windows.Forms;
 using Ixveren;
 using Xunit;
 
@@ -32,6 +34,22 @@ namespace IntegraTests
             var viewer = (SerializableHashtable)Integra.ui(() => ScriptEditor.I.getSelectedRTB().viewersProperties)["root;a;int"];
             Assert.Equal(new Point(3, 4), viewer["Location"]);
             Assert.Equal("5", ((SerializableHashtable)Integra.ui(() => ScriptEditor.I.getSelectedRTB().inputDevicesProperties)["n"])["Text"]);
+        }
+
+        [Fact]
+        public void CloseSelectsANeighbourWhoseScriptIsSavedAndRun()
+        {
+            var paths = new[] { "First", "Second", "Mv" }.Select(name => @"..\..\..\..\..\Script\" + name + ".xml").ToArray();
+            Integra.ui(() => { foreach (var path in paths) { ScriptEditor.I.open(path); ScriptEditor.I.getSelectedRTB().Text = path; } });
+            Integra.ui(() => ((TabControl)ScriptEditor.I.Controls[0]).SelectedIndex -= 1);
+            Integra.ui(() => Integra.menu("Close").PerformClick());
+            Assert.Equal(paths[0], Integra.ui(() => ScriptEditor.I.Text));
+            Assert.Equal(paths[0], text());
+            Integra.ui(() => { ((TabControl)ScriptEditor.I.Controls[0]).SelectedIndex += 1; ScriptEditor.I.getSelectedRTB().Focus(); Integra.menu("Close").PerformClick(); });
+            Assert.Equal(paths[0], Integra.ui(() => ScriptEditor.I.Text));
+            while (Integra.ui(() => ScriptEditor.I.getSelectedRTB() != null)) Integra.ui(() => { ScriptEditor.I.getSelectedRTB().Focus(); Integra.menu("Close").PerformClick(); });
+            Assert.Equal("", Integra.ui(() => ScriptEditor.I.Text));
+            Integra.ui(() => Integra.menu("New").PerformClick());
         }
 
         [Fact]
@@ -84,6 +102,8 @@ namespace IntegraTests
             Assert.Equal("x = 0;\n%% one\n//a = 1;\n%% two\nb = 2;\n", text());
             click("Remove comments from the section", 2);
             Assert.Equal(script, text());
+            click("Add comments to the section", 5);
+            Assert.Equal("x = 0;\n%% one\na = 1;\n%% two\n//b = 2;\n", text());
         }
     }
 }

@@ -45,7 +45,15 @@ namespace Ixveren
 				if (dialog.ShowDialog() == DialogResult.OK) open(dialog.FileName);
 			});
 			add("File", "Save", Shortcut.CtrlS, (sender, e) => save());
-			add("File", "Close", Shortcut.CtrlW, (sender, e) => { if (tabs.SelectedTab != null) tabs.TabPages.Remove(tabs.SelectedTab); });
+			add("File", "Close", Shortcut.CtrlW, (sender, e) =>
+			{
+				var tab = tabs.SelectedTab;
+				if (tab == null) return;
+				// Mono's TabControl: the focus leaves the editor and a neighbour is selected before the tab goes.
+				tabs.Focus();
+				if (1 < tabs.TabCount) tabs.SelectedIndex = tabs.SelectedIndex == 0 ? 1 : tabs.SelectedIndex - 1;
+				tabs.TabPages.Remove(tab);
+			});
 			add("File", "Export", Shortcut.None, (sender, e) => new Exporter().Show());
 			add("Edit", "Move the section up", Shortcut.CtrlShiftU, (sender, e) => moveSection(-1));
 			add("Edit", "Move the section down", Shortcut.CtrlShiftD, (sender, e) => moveSection(1));
@@ -247,7 +255,7 @@ namespace Ixveren
 			var markers = new List<int> { 0 };
 			markers.AddRange(tokens.GetTokens().Where(t => t.Type == ScriptLexer.SECTION && 0 < t.Line - 1).Select(t => t.Line - 1));
 			markers.Add(rtb.Lines.Length - (rtb.Text.EndsWith("\n") ? 1 : 0));
-			int i = markers.FindLastIndex(m => m <= rtb.GetLineFromCharIndex(rtb.SelectionStart)) + move;
+			int i = markers.FindLastIndex(markers.Count - 2, m => m <= rtb.GetLineFromCharIndex(rtb.SelectionStart)) + move;
 			return 0 <= i && i + 1 < markers.Count ? Tuple.Create(markers[i], markers[i + 1]) : null;
 		}
 

@@ -107,7 +107,7 @@ TEXT(vector_string) TEXT(vector_vector_string) MAPS(TEXT)
 API void* getTypeForTransfer__ProgressBar() { static string s = "double"; return &s; }
 API void transfer__ProgressBar(void* src, void*, void* dst) { *(double*)dst = ((ProgressBar*)src)->value; }
 
-// 4. containers: indexing grows vectors and inserts missing map keys
+// 4. containers: indexing grows vectors and inserts missing map keys; foreach reaches a map's values by their position
 template<class V> auto& grow(V& v, int i) {
 	i = std::max(i, 0);
 	if ((int)v.size() <= i) v.resize(i + 1);
@@ -121,6 +121,7 @@ VECTORS(VECTOR) VECTOR(vector_TupleElement)
 #define MAP(T) \
 	API int size__##T(void* m) { return (int)((T*)m)->size(); } \
 	API void* getByIndex__##T(void* m, void* key) { return &(*(T*)m)[*(string*)key]; } \
+	API void* getByPosition__##T(void* m, void* position) { return &std::next(((T*)m)->begin(), *(int*)position)->second; } \
 	API void keys__##T(void* m, void* out) { \
 		auto& keys = *(vector_string*)out; \
 		keys.clear(); \

@@ -630,7 +630,11 @@ namespace Ixveren
 						case "system.isExported":
 						{
 							createInstance(tree, "int");
+#if EXPORT
 							*(int*)tree.instances[0].pointer = 1;
+#else
+							*(int*)tree.instances[0].pointer = 0;
+#endif
 						} return tree.instances;
 						case "system.isVisible":{ return isVisible(tree); }
 						case "system.keys":
@@ -737,7 +741,7 @@ namespace Ixveren
 				{
 					void* pointer;
 					var index = mapOrVector.type.Substring(mapOrVector.type.StartsWith("vector_") ? 7 : 11);
-					pointer = Unmanaged.I.entry<Unmanaged.ppp>("getByIndex__" + mapOrVector.type).Invoke(mapOrVector.pointer, &ie);
+					pointer = Unmanaged.I.entry<Unmanaged.ppp>((mapOrVector.type.StartsWith("vector_") ? "getByIndex__" : "getByPosition__") + mapOrVector.type).Invoke(mapOrVector.pointer, &ie);
 					currentScope[tree.GetChild(0).index] = new Variable(index.TrimEnd('\0'), pointer);
 					try{ exec(tree.GetChild(2)); }catch(ContinueException){}
 				}

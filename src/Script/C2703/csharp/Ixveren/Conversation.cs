@@ -87,7 +87,7 @@ namespace Ixveren
                     case "show the user interfaces":
                         foreach (var device in InputDevices.I.devices.Values)
                         {
-                            if ((bool)device.gui.property["open"])
+                            if (device.gui != null && (bool)device.gui.property["open"])
                             {
                                 device.gui.Focus();
                             }
