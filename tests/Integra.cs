@@ -29,6 +29,8 @@ namespace IntegraTests
             foreach (var folder in new[] { bin, "Cpp/modules", "Cpp/unmanaged", "Script", "Library", "Export" }) Directory.CreateDirectory(Path.Combine(workspace, folder));
             Environment.CurrentDirectory = bin;
             Environment.SetEnvironmentVariable("PATH", stubs + ":" + Environment.GetEnvironmentVariable("PATH"));
+            Environment.SetEnvironmentVariable("ComSpec", "cmd.exe");
+            Environment.SetEnvironmentVariable("include", ";" + workspace + "/Cpp/modules");
             Console.SetOut(console);
             var pipe = new AnonymousPipeServerStream(PipeDirection.Out);
             Console.SetIn(new StreamReader(new AnonymousPipeClientStream(PipeDirection.In, pipe.ClientSafePipeHandle)));

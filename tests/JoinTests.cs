@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -51,6 +52,48 @@ namespace IntegraTests
             Assert.Equal(new[] { "camera" }, Integra.ui(() => exporter.Controls["Unmanaged objs"].Controls.Cast<Control>().Select(c => c.Text).ToArray()));
             Assert.Contains("codec.dll", Integra.ui(() => exporter.Controls["DLLs under \"Library\""].Controls[0].Text));
             Integra.ui(() => exporter.Close());
+        }
+
+        [Fact]
+        public void ExportBuildsAProgramThatRunsTheScriptWithItsModule()
+        {
+            // The exported program is built from the project beside the workspace's own folders, as in the repository.
+            var repository = Path.GetDirectoryName(Integra.stubs);
+            foreach (var part in new[] { "src", "stubs", "Integra/Unmanaged" })
+                RunExternalProgram.run("ln", "-sfn " + repository + "/" + part + " " + Integra.workspace + "/" + part);
+            foreach (var file in new[] { "Ixveren.csproj", "ScriptEditor.cs", "embeddedScript.xml" })
+                File.Copy(repository + "/Integra/Integra/" + file, Integra.workspace + "/Integra/Integra/" + file, true);
+            Directory.CreateDirectory(Integra.workspace + "/Cpp/modules/Calc");
+            File.WriteAllText(Integra.workspace + "/Cpp/modules/Calc/triple____int.cpp", "#pragma once\n#include <cstdio>\nstatic void Calc_triple____int(\n    // inputs\n    const int& x,\n    // outputs\n    int& y)\n{\n    y = 3 * x;\n    printf(\"triple: %d\\n\", y);\n    fflush(stdout);\n}\n");
+            Integra.ui(() =>
+            {
+                ScriptEditor.I.open(@"..\..\..\..\..\Script\tripled.xml");
+                ScriptEditor.I.getSelectedRTB().Text = "y = Calc.triple(2);\n";
+                Integra.menu("Save").PerformClick();
+            });
+            Assert.EndsWith("Done\n", Integra.run("y = Calc.triple(2);\n"));
+            var exporter = Integra.ui(() =>
+            {
+                Integra.menu("Export").PerformClick();
+                return Application.OpenForms.OfType<Exporter>().Single();
+            });
+            Integra.ui(() =>
+            {
+                exporter.Controls.OfType<TextBox>().Single(t => t.Multiline).Text = "echo built > $outputDir$/built.txt";
+                exporter.Controls.OfType<Button>().Single(b => b.Text == "Export").PerformClick();
+            });
+            var folder = Integra.workspace + "/Export/tripled";
+            Assert.True(File.Exists(folder + "/built.txt"));
+            Assert.Equal("This is an embedded resource used in the exported executable.", File.ReadAllText(Integra.workspace + "/Integra/Integra/embeddedScript.xml"));
+            // Port 50000 is this editor's: the exported program's server takes another, from the settings beside it.
+            new SerializableHashtable { { "Server.port", 50001 } }.write(folder + "/settings.xml");
+            using (var exported = Process.Start(new ProcessStartInfo("mono", folder + "/tripled.exe") { UseShellExecute = false, RedirectStandardOutput = true, WorkingDirectory = folder }))
+            {
+                Assert.True(exported.WaitForExit(60000));
+                var output = exported.StandardOutput.ReadToEnd();
+                Assert.Contains("triple: 6", output);
+                Assert.Contains("Done", output);
+            }
         }
     }
 }

@@ -127,9 +127,10 @@ namespace IntegraTests
             Directory.CreateDirectory(root);
             RunExternalProgram.run("svnadmin", "create " + root + "/repository");
             RunExternalProgram.run("svn", "checkout file://" + root + "/repository " + root + "/copy");
-            var editor = Integra.ui(() => { ScriptEditor.I.launchCppEditor(root + "/copy/tool.h"); return ScriptEditor.I.cppEditors.Last(); });
+            Directory.CreateDirectory(root + "/copy/tools");
+            var editor = Integra.ui(() => { ScriptEditor.I.launchCppEditor(root + "/copy/tools/tool.h"); return ScriptEditor.I.cppEditors.Last(); });
             Integra.ui(() => editor.Menu.MenuItems[0].MenuItems[2].PerformClick());
-            Assert.Contains("tool.h", RunExternalProgram.run("svn", "list file://" + root + "/repository"));
+            Assert.Contains("tools/tool.h", RunExternalProgram.run("svn", "list -R file://" + root + "/repository"));
             Integra.ui(() => editor.Close());
         }
 

@@ -204,7 +204,7 @@ namespace Ixveren
 						AutoSize = true,
 						Font = new Font("Consolas", 9f),
 						Margin = new Padding(0),
-                        Text = file.Replace(@"..\..\..\..\..\Library\", "")
+                        Text = file.Replace(@"\/", "/").Replace('/', '\\').Replace(@"..\..\..\..\..\Library\", "")
                     }
 				);
 			}

@@ -1,13 +1,16 @@
 namespace Ixveren
 {
     using System.Diagnostics;
+    using System.IO;
 
     static class RunExternalProgram
     {
-        // Runs a program and returns what it printed.
+        // Runs a program and returns what it printed. A program named by a Windows path that this machine lacks is found
+        // by its file name on the PATH; the arguments are a Windows command line, whose backslashes Mono would take for escapes.
         public static string run(string program, string arguments)
         {
-            using (var process = Process.Start(new ProcessStartInfo(program, arguments)
+            if (program.Contains("\\") && !File.Exists(program)) program = Path.GetFileName(program);
+            using (var process = Process.Start(new ProcessStartInfo(program, arguments.Replace("\\", "\\\\"))
             {
                 CreateNoWindow = true,
                 RedirectStandardError = true,

@@ -1,6 +1,8 @@
 namespace Ixveren
 {
     using System.IO;
+    using System.Linq;
+    using System.Text.RegularExpressions;
 
     // The workspace is an SVN working copy: what is saved is committed through the svn command.
     sealed class ShowWorkingFiles
@@ -11,8 +13,11 @@ namespace Ixveren
         public void commitAfterSave(string path)
         {
             var file = Path.GetFullPath(path);
-            Unmanaged.I.print(RunExternalProgram.run("svn", "add --force --parents \"" + file + "\""));
-            Unmanaged.I.print(RunExternalProgram.run("svn", "commit -m \"" + Path.GetFileName(file) + "\" \"" + file + "\""));
+            var added = RunExternalProgram.run("svn", "add --force --parents \"" + file + "\"");
+            Unmanaged.I.print(added);
+            // The folders that were added with the file are committed with it.
+            var paths = Regex.Matches(added, @"^A\s+(.+?)\s*$", RegexOptions.Multiline).Cast<Match>().Select(m => m.Groups[1].Value).Append(file).Distinct();
+            Unmanaged.I.print(RunExternalProgram.run("svn", "commit --depth empty -m \"" + Path.GetFileName(file) + "\" \"" + string.Join("\" \"", paths) + "\""));
         }
 
         // Commits the changed files of the working copy.
