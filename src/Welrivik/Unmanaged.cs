@@ -49,15 +49,17 @@ namespace Ixveren
 		// Loads the native runtime and the module libraries again, so that rebuilt modules are found.
 		public void load()
 		{
+			var libraries = new List<string> { Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "libUnmanaged.so") };
+			libraries.AddRange(Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "modules.*.dll"));
+			if (Directory.Exists(@"..\..\..\..\..\Cpp\modules"))
+				libraries.AddRange(Directory.GetFiles(@"..\..\..\..\..\Cpp\modules", "*.dll", SearchOption.AllDirectories).Select(Path.GetFullPath));
+			// nm runs outside the lock: Mono notes a program's exit on the finalizer thread, whose finalizers (InputDevice's) call entry().
+			var exports = libraries.ToDictionary(library => library, library => RunExternalProgram.run("nm", "-D --defined-only \"" + library + "\""));
 			lock (delegates)
 			{
 				entries.Clear();
 				entryTypes.Clear();
 				delegates.Clear();
-				var libraries = new List<string> { Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "libUnmanaged.so") };
-				libraries.AddRange(Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "modules.*.dll"));
-				if (Directory.Exists(@"..\..\..\..\..\Cpp\modules"))
-					libraries.AddRange(Directory.GetFiles(@"..\..\..\..\..\Cpp\modules", "*.dll", SearchOption.AllDirectories).Select(Path.GetFullPath));
 				foreach (var library in libraries)
 				{
 					// A library rebuilt since it was loaded is unloaded first, so that the rebuilt one is loaded.
@@ -72,7 +74,7 @@ namespace Ixveren
 						print(Marshal.PtrToStringAnsi(dlerror()) + "\n");
 						continue;
 					}
-					foreach (Match match in Regex.Matches(RunExternalProgram.run("nm", "-D --defined-only \"" + library + "\""), @"^\w+ T (\S+)$", RegexOptions.Multiline))
+					foreach (Match match in Regex.Matches(exports[library], @"^\w+ T (\S+)$", RegexOptions.Multiline))
 					{
 						var name = match.Groups[1].Value;
 						var last = name.LastIndexOf("__");
