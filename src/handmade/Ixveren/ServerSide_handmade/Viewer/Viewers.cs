@@ -54,14 +54,12 @@ namespace Ixveren
             { viewer.update(); }
         }
 
-        // The viewer is chosen by the variable's type and the native functions that exist for it; the string viewer shows the text
-        // that the runtime makes of other values, and a type that no viewer shows stays closed.
+        // The viewer is chosen by the variable's type and the native functions that exist for it; the string viewer shows strings and
+        // the text that the runtime makes of other values, and a type that no viewer shows stays closed.
         void create(string key, SerializableHashtable property)
         {
             string t = type(key);
-            if (t == "string")
-            { new StringViewer(key, property); }
-            else if (t == "ProgressBar")
+            if (t == "ProgressBar")
             { new ProgressBarViewer(key, property); }
             else if (Unmanaged.I.entries.ContainsKey("getNumberOfComboBoxes__" + t))
             { new MatrixViewer2(key, property); }
