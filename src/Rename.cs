@@ -1,4 +1,5 @@
 using System.IO;
+using System.Text.RegularExpressions;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -31,19 +32,19 @@ namespace Ixveren {
 				foreach(var file in Directory.GetFiles(@"..\..\..\..\..\Script\", "*.xml", SearchOption.AllDirectories)) {
 					if(file != ScriptEditor.I.Text) {
 						var beforeReplacingText = File.ReadAllText(file);
-						var afterReplacingText = beforeReplacingText.Replace(oldName+"(", textBox.Text+"(");
+						var afterReplacingText = Regex.Replace(beforeReplacingText, @"(?<![\w.])"+Regex.Escape(oldName)+@"\(", textBox.Text+"(");
 						if(beforeReplacingText != afterReplacingText) {
 							File.WriteAllText(file, afterReplacingText);
 						}
 					}
 				}
 
-				ScriptEditor.I.getSelectedRTB().Text = ScriptEditor.I.getSelectedRTB().Text.Replace(oldName+"(", textBox.Text+"(");
+				ScriptEditor.I.getSelectedRTB().Text = Regex.Replace(ScriptEditor.I.getSelectedRTB().Text, @"(?<![\w.])"+Regex.Escape(oldName)+@"\(", textBox.Text+"(");
 
 				foreach(var cppFile in Directory.GetFiles(@"..\..\..\..\..\Cpp\", "*.cpp", SearchOption.AllDirectories)) {
 					var beforeReplacingText = File.ReadAllText(cppFile);
 					var uri = new System.Uri(Directory.GetParent(cppFile).FullName+"\\");
-					var afterReplacingText = beforeReplacingText.Replace(uri.MakeRelativeUri(new System.Uri(Path.GetFullPath(oldFile)))+"____", uri.MakeRelativeUri(new System.Uri(Path.GetFullPath(newFile)))+"____").Replace(oldName.Replace(".", "_"), textBox.Text.Replace(".", "_"));
+					var afterReplacingText = Regex.Replace(Regex.Replace(beforeReplacingText, @"(?<!\w)"+Regex.Escape(uri.MakeRelativeUri(new System.Uri(Path.GetFullPath(oldFile)))+"____"), uri.MakeRelativeUri(new System.Uri(Path.GetFullPath(newFile)))+"____"), @"\b"+Regex.Escape(oldName.Replace(".", "_"))+@"(?=____|\b)", textBox.Text.Replace(".", "_"));
 					if(beforeReplacingText != afterReplacingText) {
 						File.WriteAllText(cppFile, afterReplacingText);
 						new Builder(cppFile.Replace(@"\/", "/").Replace('/', '\\'), 0, true, true);

@@ -44,7 +44,7 @@ namespace Microsoft.Speech.Recognition
         public RecognitionResult Result { get; internal set; }
     }
 
-    public class SpeechRecognitionEngine
+    public class SpeechRecognitionEngine : IDisposable
     {
         static readonly List<BlockingCollection<string>> listeners = new List<BlockingCollection<string>>();
         static Thread reader;
@@ -73,6 +73,9 @@ namespace Microsoft.Speech.Recognition
         }
 
         public void LoadGrammar(Grammar grammar) { lock (grammars) grammars.Add(grammar); }
+
+        // The engine stops hearing: the standard input is no longer handed to it.
+        public void Dispose() { lock (listeners) listeners.Remove(heard); }
 
         public RecognitionResult Recognize(TimeSpan timeout)
         {

@@ -11,7 +11,8 @@ namespace IntegraTests
         const string script = "i, ic = ui.integerInput(\"i\", \"Location = 10, 10; Size = 120, 30; Text = 5\");\n" +
             "d, dc = ui.doubleInput(\"d\", \"Text = 1.5\");\nt, tc = ui.textInput(\"t\", \"Text = hello\");\nf, fc = ui.filePathInput(\"f\", \"Text = /tmp/x\");\n" +
             "c, cc = ui.checkBoxInput(\"c\", \"Text = 1\");\no, oc = ui.comboBoxInput(\"o\", \"Text = red, green, blue\");\n" +
-            "k, kc = ui.colorInput(\"k\", \"Text = 255\");\nb, bc = ui.buttonInput(\"b\", \"Text = Go\");\n";
+            "k, kc = ui.colorInput(\"k\", \"Text = 255\");\nb, bc = ui.buttonInput(\"b\", \"Text = Go\");\n" +
+            "spec = 20;\nr, rc, rb, rbc = ui.trackBarInput(\"r\", 0, 10, spec, \"Text = 5\");\n";
 
         static T control<T>(string device) where T : Control
         {
@@ -41,6 +42,7 @@ namespace IntegraTests
             var check = control<CheckBox>("c");
             var combo = control<ComboBox>("o");
             var button = control<Button>("b");
+            var track = control<TrackBar>("r");
             Integra.ui(() =>
             {
                 integer.Text = "7";
@@ -54,6 +56,13 @@ namespace IntegraTests
             Assert.Equal(new[] { 7, 1, 1, 1, 1, 0, 1, 2, 1, 1, 0 }, new[] { "i", "ic", "dc", "tc", "cc", "c", "oc", "o", "b", "bc", "kc" }.Select(Integra.integer));
             Assert.Equal(2.25, Integra.real("d"));
             Assert.Equal("world", Integra.text("t"));
+            // A value beyond the track bar's range moves it to the end.
+            Integra.until(() => Integra.ui(() => track.Value == 10));
+            // A box cleared or holding a number half typed keeps the last value.
+            Integra.ui(() => { integer.Text = ""; real.Text = "2.2."; });
+            Integra.run(script);
+            Assert.Equal(7, Integra.integer("i"));
+            Assert.Equal(2.25, Integra.real("d"));
             Integra.run(script + "system.modifyText(\"t\", \"again\");\nsystem.modifySelectedIndex(\"o\", \"1\");\n");
             Integra.until(() => Integra.ui(() => text.Text == "again" && combo.SelectedIndex == 1));
             Assert.Equal("red, green, blue", ((SerializableHashtable)properties["o"])["Text"]);

@@ -1,6 +1,7 @@
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Ixveren;
 using Xunit;
@@ -14,8 +15,8 @@ namespace IntegraTests
         public void RenameChangesTheFunctionInScriptsAndModules()
         {
             Directory.CreateDirectory(Integra.workspace + "/Cpp/modules/Geo");
-            File.WriteAllText(Integra.workspace + "/Cpp/modules/Geo/area____int.cpp", "#pragma once\nstatic void Geo_area____int(\n    // inputs\n    int &x,\n    // outputs\n    int &y)\n{\n    y = x * x;\n}\n");
-            new SerializableHashtable { { "code", "b = Geo.area(2);\n" } }.write(Integra.workspace + "/Script/uses.xml");
+            File.WriteAllText(Integra.workspace + "/Cpp/modules/Geo/area____int.cpp", "#pragma once\nstatic void Geo_area____int(\n    // inputs\n    int &x,\n    // outputs\n    int &y)\n{\n    int Geo_areas = x * x;\n    y = Geo_areas;\n}\n");
+            new SerializableHashtable { { "code", "b = Geo.area(2);\nc = Math.Geo.area(2);\n" } }.write(Integra.workspace + "/Script/uses.xml");
             Assert.Contains("Done", Integra.run("a = Geo.area(3);\n"));
             Assert.Equal(9, Integra.integer("a"));
             Integra.ui(() =>
@@ -27,8 +28,9 @@ namespace IntegraTests
                 rename.Controls.OfType<Button>().First().PerformClick();
             });
             Assert.Equal("a = Geo.surface(3);\n", Integra.ui(() => ScriptEditor.I.getSelectedRTB().Text));
-            Assert.Contains("Geo.surface(2)", File.ReadAllText(Integra.workspace + "/Script/uses.xml"));
+            Assert.Contains("b = Geo.surface(2);\nc = Math.Geo.area(2);", File.ReadAllText(Integra.workspace + "/Script/uses.xml"));
             Assert.Contains("static void Geo_surface____int(", File.ReadAllText(Integra.workspace + "/Cpp/modules/Geo/surface____int.cpp"));
+            Assert.Contains("y = Geo_areas;", File.ReadAllText(Integra.workspace + "/Cpp/modules/Geo/surface____int.cpp"));
             Integra.until(() => GlobalVariablesOfBuilder.numberOfThreads == 0, 120);
             Assert.Contains("Done", Integra.run("a = Geo.surface(4);\n"));
             Assert.Equal(16, Integra.integer("a"));
@@ -51,6 +53,11 @@ namespace IntegraTests
             });
             Assert.Equal(new[] { "camera" }, Integra.ui(() => exporter.Controls["Unmanaged objs"].Controls.Cast<Control>().Select(c => c.Text).ToArray()));
             Assert.Contains("codec.dll", Integra.ui(() => exporter.Controls["DLLs under \"Library\""].Controls[0].Text));
+            // A project file opened after another: only its own objects and libraries stay checked.
+            var open = typeof(Exporter).GetMethod("open", BindingFlags.Instance | BindingFlags.NonPublic);
+            foreach (var project in new[] { "/camera/", "/" })
+                Integra.ui(() => open.Invoke(exporter, new object[] { new SerializableHashtable { { "Unmanaged objs", project }, { "DLLs under \"Library\"", project.Replace("camera", @"vendor\codec.dll") } } }));
+            Assert.False(Integra.ui(() => ((CheckBox)exporter.Controls["Unmanaged objs"].Controls[0]).Checked || ((CheckBox)exporter.Controls["DLLs under \"Library\""].Controls[0]).Checked));
             Integra.ui(() => exporter.Close());
         }
 

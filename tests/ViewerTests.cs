@@ -22,9 +22,9 @@ namespace IntegraTests
             foreach (var key in new[] { "root;n;int", "root;d;double", "root;s;string", "root;m;vector_vector_int", "root;p;ProgressBar" })
                 properties[key] = new SerializableHashtable { { "open", true } };
             Assert.EndsWith("Done\n", Integra.run("n = 5;\nd = 2.5;\ns = \"hello\";\nm = {{0, 1}, {2, 3}};\np = 0;\n"));
+            var progress = Interpreter.createInstance("ProgressBar");
             unsafe
             {
-                var progress = Interpreter.createInstance("ProgressBar");
                 *(double*)progress.pointer = 0.25;
                 InterpreterOnServer.I.scopes["root"][InterpreterOnServer.I.parser.ID2index["p"]] = progress;
             }
@@ -32,6 +32,10 @@ namespace IntegraTests
             Assert.IsType<NumberViewer>(number);
             Integra.until(() => Integra.ui(() => number.Controls["Label"].Text == "5" && real.Controls["Label"].Text == "2.5" && text.Controls[0].Text == "hello"));
             Integra.until(() => Integra.ui(() => ((ProgressBar)progressBar.Controls["ProgressBar"]).Value == 2500));
+            // A value a little beyond 1 fills the bar.
+            unsafe { *(double*)progress.pointer = 1.25; }
+            progress.updated = true;
+            Integra.until(() => Integra.ui(() => ((ProgressBar)progressBar.Controls["ProgressBar"]).Value == 10000));
             var matrix = (MatrixViewer2)viewer("root;m;vector_vector_int");
             Integra.until(() => Integra.ui(() => matrix.image.picture.Image != null && matrix.image.picture.Image.Size == new Size(2, 2)));
             Assert.Equal(3, Integra.ui(() => ((Bitmap)matrix.image.picture.Image).GetPixel(1, 1).R));

@@ -63,7 +63,7 @@ namespace Ixveren
 			add("Edit", "Edit the C++ code", Shortcut.F12, menuEditCppCode_Click);
 			add("Run", "Run", Shortcut.F5, (sender, e) => run(false));
 			add("Run", "Run from the cursor", Shortcut.CtrlF5, (sender, e) => run(true));
-			add("Run", "Run the section", Shortcut.CtrlShiftF5, (sender, e) => { var section = sectionAtCursor(); run(section.Item1, section.Item2); });
+			add("Run", "Run the section", Shortcut.CtrlShiftF5, (sender, e) => { var section = sectionAtCursor(); if (section != null) run(section.Item1, section.Item2); });
 			add("Run", "Stop", Shortcut.ShiftF5, (sender, e) => stop());
 			add("Run", "Initialize", Shortcut.None, (sender, e) => InterpreterOnServer.I.initialize());
 			profile = add("Run", "Profile", Shortcut.None, (sender, e) => profile.Checked = !profile.Checked);
@@ -204,13 +204,13 @@ namespace Ixveren
 
 		IxverenTree callAtCursor()
 		{
-			var id = getID(getSelectedRTB().SelectionStart);
+			var id = getSelectedRTB() == null ? null : getID(getSelectedRTB().SelectionStart);
 			return id != null && id.Parent.Type == ScriptLexer.FUNCTION && id.Parent.Parent.Type == ScriptLexer.CALL_function ? (IxverenTree)id.Parent.Parent : null;
 		}
 
 		public void run(bool fromTheCursor)
 		{
-			run(fromTheCursor ? getSelectedRTB().GetLineFromCharIndex(getSelectedRTB().SelectionStart) : -1, -1);
+			run(fromTheCursor && getSelectedRTB() != null ? getSelectedRTB().GetLineFromCharIndex(getSelectedRTB().SelectionStart) : -1, -1);
 		}
 
 		// Runs the selected script from the line startPoint (or all, -1) until the line stopPoint (or the end, -1).
@@ -250,6 +250,7 @@ namespace Ixveren
 		Tuple<int, int> sectionAtCursor(int move = 0)
 		{
 			var rtb = getSelectedRTB();
+			if (rtb == null) return null;
 			var tokens = new CommonTokenStream(new ScriptLexer(new ANTLRStringStream(rtb.Text)));
 			tokens.Fill();
 			var markers = new List<int> { 0 };
@@ -278,6 +279,7 @@ namespace Ixveren
 		{
 			var rtb = getSelectedRTB();
 			var section = sectionAtCursor();
+			if (section == null) return;
 			var lines = rtb.Lines;
 			int cursor = rtb.SelectionStart;
 			for (int i = section.Item1; i < section.Item2; ++i)

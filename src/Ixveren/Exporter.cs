@@ -360,25 +360,30 @@ namespace Ixveren
                     scriptEditorCode2 = scriptEditorCode2.Replace("EXPORT_specifiedMainWindow", mainWindow.Text);
                 }
                 File.WriteAllText(@"..\..\..\..\Integra\ScriptEditor.cs", scriptEditorCode2);
-                string outputType = consoleApplication.Checked ? "Exe" : "Winexe";
-                string result = RunExternalProgram.run
-                (
-                    @"C:\Program Files\Microsoft Visual Studio\2022\Community\MSBuild\Current\Bin\MSBuild.exe",
-                    $@"..\..\..\..\Integra\Ixveren.csproj /p:ApplicationIcon=""{Path.GetFullPath(@".\exporter.ico")}"";Configuration=Release;DefineConstants=""{constants}"";OutputPath=""{outputPath}"";OutputType={outputType};Platform=""x64"" /t:build"
-                );
-                Unmanaged.I.print(result + "\n");
-
-                if(showScriptEditor.Checked)
+                try
                 {
-                    result = RunExternalProgram.run
+                    string outputType = consoleApplication.Checked ? "Exe" : "Winexe";
+                    string result = RunExternalProgram.run
                     (
                         @"C:\Program Files\Microsoft Visual Studio\2022\Community\MSBuild\Current\Bin\MSBuild.exe",
-                        $@"..\..\..\..\Output\Output.csproj /p:Configuration=Release;DefineConstants=""{constants}"";OutputPath=""{outputPath}"";Platform=""x64"";PostBuildEvent= /t:build"
+                        $@"..\..\..\..\Integra\Ixveren.csproj /p:ApplicationIcon=""{Path.GetFullPath(@".\exporter.ico")}"";Configuration=Release;DefineConstants=""{constants}"";OutputPath=""{outputPath}"";OutputType={outputType};Platform=""x64"" /t:build"
                     );
                     Unmanaged.I.print(result + "\n");
-                }
 
-                File.WriteAllText(@"..\..\..\..\Integra\ScriptEditor.cs", scriptEditorCode);
+                    if(showScriptEditor.Checked)
+                    {
+                        result = RunExternalProgram.run
+                        (
+                            @"C:\Program Files\Microsoft Visual Studio\2022\Community\MSBuild\Current\Bin\MSBuild.exe",
+                            $@"..\..\..\..\Output\Output.csproj /p:Configuration=Release;DefineConstants=""{constants}"";OutputPath=""{outputPath}"";Platform=""x64"";PostBuildEvent= /t:build"
+                        );
+                        Unmanaged.I.print(result + "\n");
+                    }
+                }
+                finally
+                {
+                    File.WriteAllText(@"..\..\..\..\Integra\ScriptEditor.cs", scriptEditorCode);
+                }
 
                 File.Copy(outputPath + @"\Integra.exe", outputPath + "\\" + Path.GetFileName(outputPath) + ".exe", true);
                 File.Delete(outputPath + @"\Integra.exe");
@@ -510,19 +515,13 @@ namespace Ixveren
 			string v = s.tryGetValue<string>("Unmanaged objs", "");
 			foreach (CheckBox checkBox in Controls["Unmanaged objs"].Controls)
 			{
-                if (0 <= v.IndexOf("/" + checkBox.Text + "/"))
-				{
-					checkBox.Checked = true;
-				}
+                checkBox.Checked = 0 <= v.IndexOf("/" + checkBox.Text + "/");
 			}
 
 			v = s.tryGetValue<string>("DLLs under \"Library\"", "");
             foreach (CheckBox checkBox in Controls["DLLs under \"Library\""].Controls)
             {
-                if (0 <= v.IndexOf("/" + checkBox.Text + "/"))
-                {
-                    checkBox.Checked = true;
-                }
+                checkBox.Checked = 0 <= v.IndexOf("/" + checkBox.Text + "/");
             }
 
             postBuildEvent.Text = s.tryGetValue<string>("postBuildEvent", "").Replace("\n", Environment.NewLine);

@@ -280,10 +280,10 @@ namespace Ixveren
                 }
 
                 rows_bar.Maximum = parent.rows + rows_bar.LargeChange - grid.RowCount - 1;
-                int row_start = rows_bar.Value; for (int r = 0; r < grid.RowCount   ; r++) grid.Rows   [                 r].HeaderCell.Value = (r + row_start).ToString();
+                int row_start = rows_bar.Value = Math.Min(rows_bar.Value, parent.rows - grid.RowCount); for (int r = 0; r < grid.RowCount   ; r++) grid.Rows   [                 r].HeaderCell.Value = (r + row_start).ToString();
 
                 columns_bar.Maximum = parent.cols + columns_bar.LargeChange - grid.ColumnCount - 1;
-                int col_start = columns_bar.Value; for (int c = 0; c < grid.ColumnCount; c++) grid.Columns[                 c].HeaderCell.Value = (c + col_start).ToString();
+                int col_start = columns_bar.Value = Math.Min(columns_bar.Value, parent.cols - grid.ColumnCount); for (int c = 0; c < grid.ColumnCount; c++) grid.Columns[                 c].HeaderCell.Value = (c + col_start).ToString();
 
                 for (int r = 0; r < grid.RowCount; r++) for (int c = 0; c < grid.ColumnCount;c++)
                     {
@@ -441,7 +441,7 @@ namespace Ixveren
 
             public void update()
             {
-                if (bitmap.Width != parent.cols || bitmap.Height != parent.rows) bitmap = new Bitmap(parent.cols, parent.rows, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
+                if (bitmap.Width != parent.cols || bitmap.Height != parent.rows) { var previous = bitmap; bitmap = new Bitmap(parent.cols, parent.rows, System.Drawing.Imaging.PixelFormat.Format32bppArgb); previous.Dispose(); }
                 var bitmapData = bitmap.LockBits(new System.Drawing.Rectangle(0, 0, parent.cols, parent.rows), System.Drawing.Imaging.ImageLockMode.ReadWrite, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
                 int length = bitmapData.Height * bitmapData.Stride;
                 if (data.Length != length) data = new byte[length];

@@ -14,8 +14,12 @@ namespace Ixveren
         }
         private void set()
         {
-            if (double.TryParse(property.tryGetValue<string>("Text", "0"), NumberStyles.Float, CultureInfo.InvariantCulture, out output))
+            double value;
+            if (double.TryParse(property.tryGetValue<string>("Text", "0"), NumberStyles.Float, CultureInfo.InvariantCulture, out value))
+            {
+                output = value;
                 flags[0] = 1;
+            }
         }
         protected override unsafe void update()
         {

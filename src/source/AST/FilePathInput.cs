@@ -19,9 +19,9 @@ namespace Ixveren
             };
             button.Click += delegate
             {
-                OpenFileDialog dialog = new OpenFileDialog { FileName = textBox.Text };
-                if (dialog.ShowDialog() == DialogResult.OK)
-                    textBox.Text = dialog.FileName;
+                using (OpenFileDialog dialog = new OpenFileDialog { FileName = textBox.Text })
+                    if (dialog.ShowDialog() == DialogResult.OK)
+                        textBox.Text = dialog.FileName;
             };
             gui.Controls.Add(button);
             gui.ClientSize = new System.Drawing.Size(button.Right, button.Height);

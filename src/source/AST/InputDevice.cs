@@ -70,7 +70,7 @@ namespace Ixveren
         {
             lock (devices)
             {
-                IxverenTree where = ScriptEditor.I.getID(ScriptEditor.I.getSelectedRTB().SelectionStart);
+                IxverenTree where = ScriptEditor.I.getSelectedRTB() == null ? null : ScriptEditor.I.getID(ScriptEditor.I.getSelectedRTB().SelectionStart);
                 InputDevice inputDevice;
                 if (where != null && where.Parent.Type == 38 && devices.TryGetValue(where.Parent.Parent.GetChild(1).Text, out inputDevice))
                 {

@@ -13,8 +13,12 @@ namespace Ixveren
         }
         private void set()
         {
-            if (int.TryParse(property.tryGetValue<string>("Text", "0"), out output))
+            int value;
+            if (int.TryParse(property.tryGetValue<string>("Text", "0"), out value))
+            {
+                output = value;
                 flags[0] = 1;
+            }
         }
         protected override unsafe void update()
         {

@@ -75,6 +75,7 @@ namespace Ixveren
                 };
                 while (bRun)
                     engine.Recognize(System.TimeSpan.FromSeconds(1.0));
+                engine.Dispose();
             }
             protected override void setIndividualProperty()
             { }

@@ -90,6 +90,7 @@ namespace Ixveren
                 Timer timer = new Timer { Interval = 20 };
                 timer.Tick += new EventHandler(Timer_Tick);
                 timer.Start();
+                FormClosed += delegate { timer.Dispose(); };
             }
             void GUI_Resize(object sender, EventArgs e)
             {
@@ -103,7 +104,7 @@ namespace Ixveren
                 if (trackBar.Maximum != parent.maximum)
                     trackBar.Maximum = parent.maximum;
                 if (trackBar.Value != parent.specifiedValue && 0 <= parent.specifiedValue)
-                    trackBar.Value = parent.specifiedValue;
+                    trackBar.Value = Math.Max(trackBar.Minimum, Math.Min(parent.specifiedValue, trackBar.Maximum));
                 parent.specifiedValue = -1;
             }
 

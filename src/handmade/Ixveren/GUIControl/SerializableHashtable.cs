@@ -10,6 +10,17 @@ namespace Ixveren
 {
     public class SerializableHashtable : Hashtable, IXmlSerializable
     {
+        // The types that the program keeps in these tables: a file names one of them by its name, and no other type is built.
+        static readonly Type[] types = { typeof(string), typeof(bool), typeof(int), typeof(float), typeof(double), typeof(System.Drawing.Point), typeof(System.Drawing.Size), typeof(SerializableHashtable) };
+
+        static Type type(string name)
+        {
+            foreach (Type type in types)
+                if (type.FullName == name.Split(',')[0].Trim())
+                    return type;
+            throw new XmlException("The type \"" + name + "\" is not kept in a SerializableHashtable.");
+        }
+
         public XmlSchema GetSchema()
         {
             return null;
@@ -32,12 +43,12 @@ namespace Ixveren
             {
                 r.ReadStartElement("KeyValuePair");
 
-                Type keyType = Type.GetType(r.GetAttribute("Type"));
+                Type keyType = type(r.GetAttribute("Type"));
                 r.ReadStartElement("Key");
                 object key = new XmlSerializer(keyType).Deserialize(r);
                 r.ReadEndElement();
 
-                Type valueType = Type.GetType(r.GetAttribute("Type"));
+                Type valueType = type(r.GetAttribute("Type"));
                 r.ReadStartElement("Value");
                 object value = new XmlSerializer(valueType).Deserialize(r);
                 r.ReadEndElement();

@@ -38,6 +38,7 @@ namespace Ixveren
                 if (System.IO.File.Exists(path))
                 {
                     ret = System.IO.File.GetLastWriteTime(path);
+                    cache2[path] = ret;
 
                     foreach (string file in analyze(path).Values)
                     {

@@ -26,6 +26,7 @@ namespace Ixveren
                     foreach (Match match in matchs)
                     {
                         var modifiedExpectedName = Regex.Replace(expectedName, ((match.Groups["name"].Value + ".").Replace(".", @"\s*\.\s*")), "");
+                        if (modifiedExpectedName != expectedName)
                             expectedNames[expectedName] += Regex.Matches(usingNamespace, modifiedExpectedName.Replace(".", @"\s*\.\s*") + @"\(").Count;
                     }
                     expectedNames[expectedName] += Regex.Matches(usingNamespace, expectedName.Replace(".", @"\s*\.\s*") + @"\(").Count;

@@ -38,7 +38,7 @@ namespace Ixveren
             {
                 var analyzer = new CppIO(new Antlr.Runtime.ANTLRStringStream(content));
                 new Antlr.Runtime.CommonTokenStream(analyzer).Fill();
-                var new_path = path.Substring(0, path.LastIndexOf("____")) + "____" + string.Join("_", analyzer.inputTypes).Replace("<", "_").Replace(",", "_").Replace(">", "") + ".cpp";
+                var new_path = path.Substring(0, path.LastIndexOf("____")) + "____" + string.Join("_", analyzer.inputTypes).Replace("<", "_").Replace(",", "_").Replace(">", "").Replace(" ", "_") + ".cpp";
                 var newcontent = new Regex(@"void\s+\w+\(\s*// inputs").Replace(content, "void " + new_path.Split(new string[] { @"\Cpp\modules\", ".cpp" }, StringSplitOptions.None)[1].Replace('\\', '_') + "(\n    // inputs");
                 if (content != newcontent)
                 {
@@ -132,7 +132,7 @@ namespace Ixveren
                 }
                 if (!File.Exists(strNoExtension + ".dll"))
                 {
-                    GlobalVariablesOfBuilder.bError = false;
+                    GlobalVariablesOfBuilder.bError = true;
                 }
                 if (0 <= path.IndexOf(@"\Cpp\modules\"))
                 {

@@ -3,6 +3,7 @@ namespace Ixveren
     using System;
     using System.Drawing;
     using System.IO;
+    using System.Linq;
     using System.Text.RegularExpressions;
     using System.Windows.Forms;
 
@@ -83,8 +84,8 @@ namespace Ixveren
                 string args = "-cc1 -ferror-limit 1 -fms-extensions -fno-caret-diagnostics -fsyntax-only ";
                 args += "-std=c++14 -Wno-everything -code-completion-at=\"" + Text + "\":";
                 args += (r.GetLineFromCharIndex(r.SelectionStart) + 1) + ":";
-                args += (r.SelectionStart - r.GetFirstCharIndexOfCurrentLine() + 1) + " \"" + Text;
-                args += Environment.GetEnvironmentVariable("include").Replace(";", "\" -I\"") + "\"";
+                args += (r.SelectionStart - r.GetFirstCharIndexOfCurrentLine() + 1) + " \"" + Text + "\"";
+                args += string.Concat(Environment.GetEnvironmentVariable("include").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries).Select(d => " -I\"" + d + "\""));
                 Unmanaged.I.print(RunExternalProgram.run(@"..\..\..\..\LLVM\clang++.exe", args));
             };
             FormClosed += (sender, e) =>

@@ -1,6 +1,7 @@
 namespace Ixveren
 {
     using System.Collections.Generic;
+    using System.Text.RegularExpressions;
     using Antlr.Runtime;
 
     // A lexer over a C++ module's source that collects the parameters of the function whose inputs and
@@ -70,7 +71,7 @@ namespace Ixveren
         {
             if (parameter.Count < 2) return;
             names.Add(parameter[parameter.Count - 1]);
-            types.Add(string.Join("", parameter.GetRange(0, parameter.Count - 1)));
+            types.Add(Regex.Replace(string.Join(" ", parameter.GetRange(0, parameter.Count - 1)), @" (?!\w)|(?<!\w) ", ""));
             parameter.Clear();
         }
     }

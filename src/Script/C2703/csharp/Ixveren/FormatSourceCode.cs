@@ -8,7 +8,7 @@ namespace Ixveren
         // The file's text formatted by clang-format, the cursor kept at the same code.
         public static void format(string path, ref int cursorPos, out string updatedContent)
         {
-            var result = RunExternalProgram.run("clang-format", "--style=Microsoft --cursor=" + cursorPos + " \"" + Path.GetFullPath(path) + "\"");
+            var result = RunExternalProgram.run("clang-format", "--style=Microsoft --cursor=" + cursorPos + " \"" + Path.GetFullPath(path) + "\"", false);
             var header = Regex.Match(result, @"^\{ ""Cursor"": (?<cursor>\d+).*\}\r?\n");
             if (!header.Success)
             {

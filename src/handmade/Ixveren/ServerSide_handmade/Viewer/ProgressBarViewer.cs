@@ -30,7 +30,7 @@ namespace Ixveren
         protected override unsafe void transfer(Variable variable)
         {
             Unmanaged.I.entry<Unmanaged.vppp>("transfer__ProgressBar").Invoke(variable.pointer, null, clone.pointer);
-            ((ProgressBar)Controls["ProgressBar"]).Value = (int)(((ProgressBar)Controls["ProgressBar"]).Maximum * (*(double*)(clone.pointer)));
+            ((ProgressBar)Controls["ProgressBar"]).Value = System.Math.Max(0, System.Math.Min(((ProgressBar)Controls["ProgressBar"]).Maximum, (int)(((ProgressBar)Controls["ProgressBar"]).Maximum * (*(double*)(clone.pointer)))));
         }
         protected override void setIndividualProperty()
         {

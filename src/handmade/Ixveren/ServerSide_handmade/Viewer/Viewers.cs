@@ -74,7 +74,7 @@ namespace Ixveren
         // The View menu: opens or closes the viewer of the variable at the cursor.
         public void view(object sender, System.EventArgs e)
         {
-            string key = InterpreterOnServer.I.getTripletOf_scopeName_IDText_variableType(ScriptEditor.I.getID(ScriptEditor.I.getSelectedRTB().SelectionStart));
+            string key = InterpreterOnServer.I.getTripletOf_scopeName_IDText_variableType(ScriptEditor.I.getSelectedRTB() == null ? null : ScriptEditor.I.getID(ScriptEditor.I.getSelectedRTB().SelectionStart));
             if (key == "")
             { return; }
             if (viewers.ContainsKey(key))
