@@ -9,7 +9,9 @@ namespace Ixveren {
 			stream.ReadTimeout = timeout;
 			var data = new byte[length];
 			while(0 < length) {
-				length -= stream.Read(data, data.Length-length, length);
+				var read = stream.Read(data, data.Length-length, length);
+				if(read == 0) throw new System.IO.EndOfStreamException("The connection was closed before the message arrived.");
+				length -= read;
 			}
 			return data;
 		}
@@ -34,9 +36,13 @@ namespace Ixveren {
 			while(true) {
 				var client = new TcpClient();
 				client.NoDelay = true;
-				if(client.BeginConnect(host, port, null, null).AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(1)))  {
-					Console.WriteLine("Connected by the server.");
-					return client;
+				var connecting = client.BeginConnect(host, port, null, null);
+				if(connecting.AsyncWaitHandle.WaitOne(TimeSpan.FromSeconds(1)))  {
+					try {
+						client.EndConnect(connecting);
+						Console.WriteLine("Connected by the server.");
+						return client;
+					} catch(SocketException) { }
 				}
 				client.Close();
 			}

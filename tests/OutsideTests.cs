@@ -3,7 +3,9 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Security;
 using System.Net.Sockets;
+using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Threading;
 using Ixveren;
@@ -14,17 +16,19 @@ namespace IntegraTests
     // What the program reaches outside itself: speech, a PDF, SVN, mail and FTP servers, foreachParallel's workers.
     public class OutsideTests
     {
-        // A line-based server for one client on this machine: the greeting, then an answer to each line (null ends it).
-        static Thread serve(int port, string greeting, Func<string, string> answer)
+        // A line-based server for one client on this machine, over TLS with a certificate: the greeting, then an answer to each line (null ends it).
+        static Thread serve(int port, string greeting, Func<string, string> answer, X509Certificate2 certificate = null)
         {
             var listener = new TcpListener(IPAddress.Loopback, port);
             listener.Start();
             var thread = new Thread(() =>
             {
                 using (var client = listener.AcceptTcpClient())
-                using (var reader = new StreamReader(client.GetStream()))
-                using (var writer = new StreamWriter(client.GetStream()) { NewLine = "\r\n", AutoFlush = true })
+                using (var stream = certificate == null ? (Stream)client.GetStream() : new SslStream(client.GetStream()))
                 {
+                    (stream as SslStream)?.AuthenticateAsServer(certificate);
+                    var reader = new StreamReader(stream);
+                    var writer = new StreamWriter(stream) { NewLine = "\r\n", AutoFlush = true };
                     writer.WriteLine(greeting);
                     for (string line, reply; (line = reader.ReadLine()) != null && (reply = answer(line)) != null;)
                         if (reply != "") writer.WriteLine(reply);
@@ -40,29 +44,42 @@ namespace IntegraTests
         {
             if (!File.ReadAllText("/etc/hosts").Contains(" mail.example")) File.AppendAllText("/etc/hosts", "\n127.0.0.1 mail.example\n");
             var message = new StringBuilder();
+            var authentication = "";
             bool data = false;
             var smtp = serve(587, "220 mail.example", line =>
             {
                 if (data) { if (line == ".") { data = false; return "250 queued"; } message.Append(line + "\r\n"); return ""; }
                 if (line.StartsWith("EHLO")) return "250-mail.example\r\n250 AUTH PLAIN";
-                if (line.StartsWith("AUTH")) return "235 accepted";
+                if (line.StartsWith("AUTH")) { authentication = Encoding.UTF8.GetString(Convert.FromBase64String(line.Split(' ')[2])); return "235 accepted"; }
                 if (line == "DATA") { data = true; return "354 go on"; }
                 return line == "QUIT" ? null : "250 ok";
             });
+            // The account that sends is a setting.
+            ScriptEditor.I.settings["mail.account"] = "scripts@mail.example";
+            ScriptEditor.I.settings["mail.password"] = "its password";
             Integra.run("system.sendEmail(\"scripts@mail.example\", \"me@mail.example\", \"reply@mail.example\", \"The subject\", \"The body\");\n");
             smtp.Join(10000);
             Assert.Contains("Subject: The subject", message.ToString());
+            Assert.Equal("\0scripts@mail.example\0its password", authentication);
 
-            var pop3 = serve(110, "+OK ready", line =>
+            // Mail is received over TLS, from a server whose certificate this test trusts.
+            var folder = Path.Combine(Integra.workspace, "mail");
+            Directory.CreateDirectory(folder);
+            RunExternalProgram.run("openssl", "req -x509 -newkey rsa:2048 -nodes -subj /CN=mail.example -days 1 -keyout " + folder + "/key.pem -out " + folder + "/certificate.pem");
+            RunExternalProgram.run("openssl", "pkcs12 -export -keypbe PBE-SHA1-3DES -certpbe PBE-SHA1-3DES -macalg sha1 -passout pass:x -inkey " + folder + "/key.pem -in " + folder + "/certificate.pem -out " + folder + "/certificate.pfx");
+            var certificate = new X509Certificate2(folder + "/certificate.pfx", "x");
+            ServicePointManager.ServerCertificateValidationCallback = (sender, presented, chain, errors) => presented.GetCertHashString() == certificate.GetCertHashString();
+            var pop3 = serve(995, "+OK ready", line =>
             {
                 if (line == "STAT" || line == "LIST 1") return "+OK 1 " + message.Length;
                 if (line == "UIDL 1") return "+OK 1 first";
                 if (line == "RETR 1") return "+OK\r\n" + message + ".";
                 if (line == "CAPA") return "+OK\r\nUSER\r\n.";
                 return line == "QUIT" ? null : "+OK";
-            });
+            }, certificate);
             Integra.run("from, replyTo, subject, date, body = system.receiveEmail(\"me@mail.example\", \"secret\");\n");
             pop3.Join(10000);
+            ServicePointManager.ServerCertificateValidationCallback = null;
             Assert.Equal(new[] { "scripts@mail.example", "reply@mail.example", "The subject", "The body" }, new[] { "from", "replyTo", "subject", "body" }.Select(Integra.text));
         }
 
@@ -118,6 +135,10 @@ namespace IntegraTests
             var text = RunExternalProgram.run("pdftotext", Integra.text("pdf") + " -");
             Assert.Contains("lines = {{1, 2}};", text);
             Assert.Contains("paper = {320, 240};", text);
+            // A larger file of the same name is written over, not left with its end.
+            File.AppendAllText(Integra.text("pdf"), new string('x', 100000));
+            Integra.run("lines = {{1, 2}};\npaper = {320, 240};\npdf = system.PDF(lines, paper);\n");
+            Assert.EndsWith("%%EOF\n", File.ReadAllText(Integra.text("pdf")));
         }
 
         [Fact]
@@ -147,6 +168,16 @@ namespace IntegraTests
                 Assert.EndsWith("Done\n", output);
                 Assert.DoesNotContain("Failure", output);
                 Assert.Equal(0, Integra.integer("s"));
+            }
+            ScriptEditor.I.server.clients.Clear();
+            // A worker that leaves in the middle of its iteration: the run ends and says so.
+            using (var leaving = new TcpClient("127.0.0.1", 50000))
+            {
+                Integra.until(() => ScriptEditor.I.server.clients.Count == 1);
+                new Thread(() => { while (!NetworkUtility.receiveString(leaving).StartsWith("run:")) ; leaving.Close(); }).Start();
+                var output = Integra.run("s = 0;\nforeachParallel (x in v) { s += x; }\n");
+                Assert.EndsWith("Done\n", output);
+                Assert.Matches("Failure at foreachParallel|The connection to a client is lost", output);
             }
             ScriptEditor.I.server.clients.Clear();
         }

@@ -14,6 +14,7 @@ namespace IntegraTests
             const string script = @"define r = f(a, b) { r = a + b; return; }
 using Math.Geo;
 #define TWICE(x) x * 2
+#define AREA(w) w * width
 // a comment
 /* a block
    comment */
@@ -25,7 +26,7 @@ while (10, a < 300 && a != 0 || 0 >= a) { a .*= 1; break; }
 foreach (x in v) { s %= x; }
 foreachParallel (x in v) { s -= x; }
 Math.add2(x); system.view(a); ui.integerInput(""n"", ""Text = 5""); parallel.ixverente(a);
-t = [1, ""x""]; l = {1, 2}; m = {{1, 2}, {3, 4}}; q = a ^ 2 .* 3 / 4 % 5 - 6 & 7; w = m'; h = 0x1F; k = 0b101; e = 1.5; s = ""a\""b"" ""c"";
+t = [1, ""x""]; l = {1, 2}; m = {{1, 2}, {3, 4}}; q = a ^ 2 .* 3 / 4 % 5 - 6 & 7; w = m'; h = 0x1F; k = 0b101; e = 1.5; s = ""a\""b"" ""c""; r = AREA('2');
 ";
             var interpreter = InterpreterOnServer.I;
             Assert.True(interpreter.parse(script, @"..\..\..\..\..\Script\rules.xml"));
@@ -42,11 +43,11 @@ t = [1, ""x""]; l = {1, 2}; m = {{1, 2}, {3, 4}}; q = a ^ 2 .* 3 / 4 % 5 - 6 & 7
                 "(foreach x v (BLOCK (%= s x)))", "(foreachParallel x v (BLOCK (-= s x)))",
                 "(CALL_function (FUNCTION Math add2) x)", "(CALL_system (FUNCTION system view) a)", "(CALL_ui (FUNCTION ui integerInput) n Text = 5)", "(CALL_parallel (FUNCTION parallel ixverente) a)",
                 "(= t (TUPLE_INIT 1 x))", "(= l (ARRAY_INIT 1 2))", "(= m (ARRAY_INIT (ARRAY_INIT 1 2) (ARRAY_INIT 3 4)))",
-                "(= q (& (- (% (/ (.* (^ a 2) 3) 4) 5) 6) 7))", "(= w (' m))", "(= h 0x1F)", "(= k 0b101)", "(= e 1.5)", "(= s a\"bc)" };
+                "(= q (& (- (% (/ (.* (^ a 2) 3) 4) 5) 6) 7))", "(= w (' m))", "(= h 0x1F)", "(= k 0b101)", "(= e 1.5)", "(= s a\"bc)", "(= r (* 2 width))" };
             Assert.Equal(expected, Enumerable.Range(0, statements.ChildCount).Select(i => statements.GetChild(i).ToStringTree()));
             Assert.Equal("Math.add2", ((IxverenTree)statements.GetChild(14)).functionName);
             Assert.True(new[] { "a", "b", "c", "v", "p", "x", "i", "s" }.All(interpreter.parser.ID2index.ContainsKey));
-            Assert.Equal(8, statements.GetChild(0).Line);
+            Assert.Equal(9, statements.GetChild(0).Line);
         }
 
         [Fact]

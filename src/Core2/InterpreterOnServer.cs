@@ -91,7 +91,7 @@ namespace Ixveren
                     {
                         string value = macro.Groups["VALUE"].Value.Replace("\\\n", "");
                         for (int j = 0; j < parameters.Count; ++j)
-                        { value = value.Replace(parameters[j], inputs[j]); }
+                        { value = Regex.Replace(value, @"\b" + parameters[j] + @"\b", match => inputs[j]); }
                         this.script = this.script.Insert(m.Index, value);
                     }
                 }
@@ -183,6 +183,7 @@ namespace Ixveren
                         }
 
                         clients.Clear();
+                        this.bReceiving = false;
                         throw new Exception("Failure at foreachParallel.");
                     }
                 }
@@ -208,40 +209,45 @@ namespace Ixveren
             {
                 if (this.bBusy[index])
                 {
-                    while (true)
+                    try
                     {
-                        string message = NetworkUtility.receiveString(client, -1);
-                        if (message == "done")
-                        { break; }
-                        else if (message == "ixverente")
+                        while (true)
                         {
-                            int i = int.Parse(NetworkUtility.receiveString(client, -1));
-                            string target = NetworkUtility.receiveString(client, -1);
-                            string type = NetworkUtility.receiveString(client, -1);
-                            lock (((System.Collections.ICollection)this.scopes).SyncRoot)
+                            string message = NetworkUtility.receiveString(client, -1);
+                            if (message == "done")
+                            { break; }
+                            else if (message == "ixverente")
                             {
-                                createInstance(this.tree_on_foreachParallel, "vector_" + type);
-                                Variable variable = this.tree_on_foreachParallel.instances[0];
-                                this.currentScope[this.parser.ID2index[target]] = variable;
-                                this.receive(type, Unmanaged.I.entry<Unmanaged.ppp>("getByIndex__" + variable.type).Invoke(variable.pointer, &i), client);
-                                variable.updated = true;
+                                int i = int.Parse(NetworkUtility.receiveString(client, -1));
+                                string target = NetworkUtility.receiveString(client, -1);
+                                string type = NetworkUtility.receiveString(client, -1);
+                                lock (((System.Collections.ICollection)this.scopes).SyncRoot)
+                                {
+                                    createInstance(this.tree_on_foreachParallel, "vector_" + type);
+                                    Variable variable = this.tree_on_foreachParallel.instances[0];
+                                    this.currentScope[this.parser.ID2index[target]] = variable;
+                                    this.receive(type, Unmanaged.I.entry<Unmanaged.ppp>("getByIndex__" + variable.type).Invoke(variable.pointer, &i), client);
+                                    variable.updated = true;
+                                }
                             }
-                        }
-                        else if (message.IndexOf("unknownVariable:") == 0)
-                        {
-                            try
+                            else if (message.IndexOf("unknownVariable:") == 0)
                             {
-                                string[] strings = message.Split(new char[] { ':' }, StringSplitOptions.RemoveEmptyEntries);
-                                Variable variable = this.currentScope[this.parser.ID2index[strings[1]]];
-                                this.send(variable.type, variable.pointer, client);
-                            }
-                            catch (Exception e)
-                            {
-                                Unmanaged.I.print("We received \"" + message + "\" but failed to send the variable to the client:\n  " + e.Message + "\n");
-                                break;
+                                try
+                                {
+                                    string[] strings = message.Split(new char[] { ':' }, StringSplitOptions.RemoveEmptyEntries);
+                                    Variable variable = this.currentScope[this.parser.ID2index[strings[1]]];
+                                    this.send(variable.type, variable.pointer, client);
+                                }
+                                catch (Exception e)
+                                {
+                                    Unmanaged.I.print("We received \"" + message + "\" but failed to send the variable to the client:\n  " + e.Message + "\n");
+                                    break;
+                                }
                             }
                         }
                     }
+                    catch (IOException e)
+                    { Unmanaged.I.print("The connection to a client is lost: " + e.Message + "\n"); }
                     this.bBusy[index] = false;
                 }
                 Thread.Sleep(0);
@@ -369,7 +375,8 @@ namespace Ixveren
 
         protected override List<Variable> messageBox(IxverenTree tree)
         {
-            MessageBox.Show(new Form() { TopMost = true }, this.getString(tree.GetChild(1)));
+            using (Form owner = new Form() { TopMost = true })
+            { MessageBox.Show(owner, this.getString(tree.GetChild(1))); }
             return new List<Variable>();
         }
 
@@ -455,7 +462,7 @@ namespace Ixveren
                             writer.DirectContent.BeginText();
 
                             int ybottom = 595 - h;
-                            string[] lines = Regex.Split(this.script, @"\n|\r|\r\n");
+                            string[] lines = Regex.Split(this.script, @"\r\n|\n|\r");
                             for (int i = 0; i < nRows; ++i)
                             {
                                 for (int j = 0; j < image[i * 2 + 1]; ++j)
@@ -480,7 +487,7 @@ namespace Ixveren
                         oDocument.Close();
 
                         string path = Path.GetFileNameWithoutExtension(this.filePath) + "____" + BitConverter.ToString(System.Security.Cryptography.MD5.Create().ComputeHash(Encoding.GetEncoding("shift_jis").GetBytes(this.script))).Replace("-", "") + ".pdf";
-                        using (BinaryWriter x = new BinaryWriter(System.IO.File.OpenWrite(path)))
+                        using (BinaryWriter x = new BinaryWriter(System.IO.File.Create(path)))
                         { x.Write(oMemoryStream.ToArray()); }
                         this.createInstance(tree, "string");
                         fixed (void* pointer = Encoding.GetEncoding("shift_jis").GetBytes(path + "\0"))
@@ -498,10 +505,10 @@ namespace Ixveren
 
             try
             {
-                Pop3Client client = new Pop3Client();
+                using Pop3Client client = new Pop3Client();
 
                 string account = this.getString(tree.GetChild(1));
-                client.Connect(account.Split(new char[] { '@' })[1], 110, false);
+                client.Connect(account.Split(new char[] { '@' })[1], 995, true);
                 client.Authenticate(account, this.getString(tree.GetChild(2)));
 
                 if (0 < client.Count)
@@ -538,7 +545,7 @@ namespace Ixveren
         {
             try
             {
-                MimeMessage message = new MimeMessage();
+                using MimeMessage message = new MimeMessage();
                 message.From.Add(new MailboxAddress("", this.getString(tree.GetChild(1))));
                 message.To.Add(new MailboxAddress("", this.getString(tree.GetChild(2))));
                 message.ReplyTo.Add(new MailboxAddress("", this.getString(tree.GetChild(3))));
@@ -562,7 +569,7 @@ namespace Ixveren
                 using (SmtpClient client = new SmtpClient())
                 {
                     client.Connect("mail.example", 587, SecureSocketOptions.Auto);
-                    client.Authenticate("scripts@mail.example", "PASSWORD_PLACEHOLDER");
+                    client.Authenticate(ScriptEditor.I.settings.tryGetValue<string>("mail.account", ""), ScriptEditor.I.settings.tryGetValue<string>("mail.password", ""));
                     client.Send(message);
                     client.Disconnect(true);
                 }

@@ -50,15 +50,14 @@ namespace Ixveren
 					if(t.Type==ScriptLexer.DEFINE) scopes[t.GetChild(1).Text + "____" + t.GetChild(2).ChildCount.ToString()] = new Variable[parser.ID2index.Count];
 					if(t.Type==ScriptLexer.CALL_function) try{ t.function = parser.functions[t.functionName + "____" + (t.ChildCount-1).ToString()]; }catch{}
 					if(t.Type==ScriptLexer.ANDAND || t.Type==ScriptLexer.OROR){ createInstance(t, "int"); }
-					if(t.Type==ScriptLexer.DOUBLE){ createInstance(t, "double"); t.DOUBLE=double.Parse(t.Text); }
+					if(t.Type==ScriptLexer.DOUBLE){ createInstance(t, "double"); t.DOUBLE=double.Parse(t.Text, System.Globalization.CultureInfo.InvariantCulture); }
 					if(t.Type==ScriptLexer.INT){ createInstance(t, "int"); t.INT=int.Parse(t.Text); }
 					if(t.Type==ScriptLexer.BINARY){ createInstance(t, "int"); t.INT=System.Convert.ToInt32(t.Text.Replace("0B","").Replace("0b",""), 2); }
 					if(t.Type==ScriptLexer.HEXADECIMAL){ createInstance(t, "int"); t.INT=System.Convert.ToInt32(t.Text, 16); }
 					if(t.Type==ScriptLexer.STRING)
 					{
 						createInstance(t, "string");
-						t.STRING = new Byte[t.Text.Length+1];
-						Array.Copy(Encoding.GetEncoding("shift_jis").GetBytes(t.Text), t.STRING, t.Text.Length);
+						t.STRING = Encoding.GetEncoding("shift_jis").GetBytes(t.Text + "\0");
 					}
 				});
 
@@ -102,6 +101,7 @@ namespace Ixveren
 				waitForUpdatingViewers();
 				Thread.Sleep(1);
 			}
+			objMutex.ReleaseMutex();
 			Unmanaged.I.entry<Unmanaged.v>("DirectSound_finish").Invoke();
 			bFinish = false;
 		}
@@ -279,7 +279,7 @@ namespace Ixveren
 					{
 						var condition = tree.GetChild(i);
 						if(condition.Type==ScriptLexer.BLOCK){ exec(condition); break;}
-						else if(*(int*)exec(condition).pointer==1){ exec(tree.GetChild(i+1)); break; }
+						else if(*(int*)exec(condition).pointer!=0){ exec(tree.GetChild(i+1)); break; }
 					}
 				} return null;
 				case ScriptLexer.WHILE:
@@ -447,6 +447,7 @@ namespace Ixveren
 				}
 				catch (Exception e)
 				{
+					if(!e.Message.Contains("\"")) throw;
 					var variable = e.Message.Split('"')[1];
 					var tree = leftTree;
 					var typeForVariable = "";
@@ -491,7 +492,7 @@ namespace Ixveren
 			var current = currentScope;
 			currentScope = scopes[functionName + "____" + inputs.Length.ToString()];
 			for(var i=0; i<args.ChildCount; ++i) currentScope[args.GetChild(i).index] = inputs[i];
-			try{ exec(function.GetChild(3)); }catch(ReturnException){}
+			try{ exec(function.GetChild(3)); }catch(ReturnException){}catch{ currentScope = current; throw; }
 			args = function.GetChild(0);
 			var output = new List<Variable>();
 			for(var i=0; i<args.ChildCount; ++i) output.Add(currentScope[args.GetChild(i).index]);
@@ -681,6 +682,7 @@ namespace Ixveren
 							
 							FtpWebResponse response = (FtpWebResponse)request.GetResponse();
 							Unmanaged.I.print("Upload File Complete, status " + response.StatusDescription);
+							response.Close();
 							return new List<Variable>();
 						}
 						case "system.view":{ return view(tree); }
@@ -757,7 +759,7 @@ namespace Ixveren
 			{
 				tree.functionName=functionName;
 				try{ tree.functionPointer = System.Convert.ChangeType(Marshal.GetDelegateForFunctionPointer(Unmanaged.I.entries[functionName], typeof(TYPE)), typeof(TYPE)); }
-				catch{ exception(tree, "\"" + functionName + "()\" is not implemented"); }
+				catch{ tree.functionName = ""; exception(tree, "\"" + functionName + "()\" is not implemented"); }
 			}
 			return (TYPE)tree.functionPointer;
 		}

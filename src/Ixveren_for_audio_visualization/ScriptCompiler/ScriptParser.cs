@@ -756,7 +756,12 @@ public class ScriptParser : Parser
 					IxverenTree root_2 = (IxverenTree)adaptor.Nil();
 					root_2 = (IxverenTree)adaptor.BecomeRoot((IxverenTree)adaptor.Create(NODE, "NODE"), root_2);
 
-					adaptor.AddChild(root_2, stream_step.NextTree());
+					if ( stream_step.HasNext )
+					{
+						adaptor.AddChild(root_2, stream_step.NextTree());
+
+					}
+					stream_step.Reset();
 
 					adaptor.AddChild(root_1, root_2);
 					}
