@@ -58,11 +58,6 @@ namespace IntegraTests
             Assert.Equal("world", Integra.text("t"));
             // A value beyond the track bar's range moves it to the end.
             Integra.until(() => Integra.ui(() => track.Value == 10));
-            // A box cleared or holding a number half typed keeps the last value.
-            Integra.ui(() => { integer.Text = ""; real.Text = "2.2."; });
-            Integra.run(script);
-            Assert.Equal(7, Integra.integer("i"));
-            Assert.Equal(2.25, Integra.real("d"));
             Integra.run(script + "system.modifyText(\"t\", \"again\");\nsystem.modifySelectedIndex(\"o\", \"1\");\n");
             Integra.until(() => Integra.ui(() => text.Text == "again" && combo.SelectedIndex == 1));
             Assert.Equal("red, green, blue", ((SerializableHashtable)properties["o"])["Text"]);

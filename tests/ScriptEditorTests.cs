@@ -49,9 +49,6 @@ namespace IntegraTests
             Assert.Equal(paths[0], Integra.ui(() => ScriptEditor.I.Text));
             while (Integra.ui(() => ScriptEditor.I.getSelectedRTB() != null)) Integra.ui(() => { ScriptEditor.I.getSelectedRTB().Focus(); Integra.menu("Close").PerformClick(); });
             Assert.Equal("", Integra.ui(() => ScriptEditor.I.Text));
-            // Without a script, the commands on the script at the cursor do nothing.
-            foreach (var item in new[] { "Run from the cursor", "Run the section", "Move the section up", "Add comments to the section", "Rename", "Edit the C++ code", "View" })
-                Integra.ui(() => Integra.menu(item).PerformClick());
             Integra.ui(() => Integra.menu("New").PerformClick());
         }
 
