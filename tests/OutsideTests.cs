@@ -16,7 +16,7 @@ namespace IntegraTests
     // What the program reaches outside itself: speech, a PDF, SVN, mail and FTP servers, foreachParallel's workers.
     public class OutsideTests
     {
-        // A line-based server for one client on this machine, over TLS with a certificate: the greeting, then an answer to each line (null ends it).
+        // A line-based server for one client on this machine, over TLS when given a certificate: the greeting, then an answer to each line (null ends it).
         static Thread serve(int port, string greeting, Func<string, string> answer, X509Certificate2 certificate = null)
         {
             var listener = new TcpListener(IPAddress.Loopback, port);

@@ -15,8 +15,9 @@ namespace Ixveren
 
         static Type type(string name)
         {
+            string fullName = name.Split(',')[0].Trim();
             foreach (Type type in types)
-                if (type.FullName == name.Split(',')[0].Trim())
+                if (type.FullName == fullName)
                     return type;
             throw new XmlException("The type \"" + name + "\" is not kept in a SerializableHashtable.");
         }
