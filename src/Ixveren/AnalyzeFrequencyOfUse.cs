@@ -19,17 +19,17 @@ namespace Ixveren
             foreach (var file in Directory.GetFiles(@"..\..\..\..\..\Script", "*.xml", SearchOption.AllDirectories))
             {
                 var content = File.ReadAllText(file);
-                var usingNamespace = content.Substring(0, content.IndexOf("</KeyValuePair>"));
-                var matchs = Regex.Matches(usingNamespace, @"^using (?<name>.*);", RegexOptions.Multiline);
+                var code = content.Substring(0, content.IndexOf("</KeyValuePair>"));
+                var matches = Regex.Matches(code, @"^using (?<name>.*);", RegexOptions.Multiline);
                 foreach (var expectedName in expectedNames.Keys.ToList())
                 {
-                    foreach (Match match in matchs)
+                    foreach (Match match in matches)
                     {
                         var modifiedExpectedName = Regex.Replace(expectedName, ((match.Groups["name"].Value + ".").Replace(".", @"\s*\.\s*")), "");
                         if (modifiedExpectedName != expectedName)
-                            expectedNames[expectedName] += Regex.Matches(usingNamespace, modifiedExpectedName.Replace(".", @"\s*\.\s*") + @"\(").Count;
+                            expectedNames[expectedName] += Regex.Matches(code, modifiedExpectedName.Replace(".", @"\s*\.\s*") + @"\(").Count;
                     }
-                    expectedNames[expectedName] += Regex.Matches(usingNamespace, expectedName.Replace(".", @"\s*\.\s*") + @"\(").Count;
+                    expectedNames[expectedName] += Regex.Matches(code, expectedName.Replace(".", @"\s*\.\s*") + @"\(").Count;
                 }
             }
             foreach (var file in Directory.GetFiles(@"..\..\..\..\..\Cpp", "*.*", SearchOption.AllDirectories).Where(f => f.EndsWith(".cpp") || f.EndsWith(".h")))

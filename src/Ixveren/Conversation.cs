@@ -16,7 +16,7 @@ namespace Ixveren
 
         void run()
         {
-            var BDTS = new Choices(new string[]
+            var phrases = new Choices(new string[]
             {
                 "ixveren",
             "good bye",
@@ -38,17 +38,16 @@ namespace Ixveren
             "show the c++ editors",
             });
             var builder = new GrammarBuilder() { Culture = new CultureInfo("en-US") };
-            builder.Append(BDTS);
-            var SRE = new SpeechRecognitionEngine(builder.Culture);
+            builder.Append(phrases);
+            var engine = new SpeechRecognitionEngine(builder.Culture);
             try
             {
-                SRE.SetInputToDefaultAudioDevice();
-                var BDTG = new Grammar(builder);
-                SRE.LoadGrammar(BDTG);
-                SRE.SpeechRecognized += recognized;
+                engine.SetInputToDefaultAudioDevice();
+                engine.LoadGrammar(new Grammar(builder));
+                engine.SpeechRecognized += recognized;
                 while (bRun)
                 {
-                    SRE.Recognize(TimeSpan.FromSeconds(1));
+                    engine.Recognize(TimeSpan.FromSeconds(1));
                 }
             }
             catch
@@ -60,8 +59,7 @@ namespace Ixveren
         {
             ScriptEditor.I.Invoke(new Unmanaged.v(() =>
             {
-                var cmd = e.Result.Text;
-                switch (cmd)
+                switch (e.Result.Text)
                 {
                     case "ixveren": TextToSpeech.speakAsync("yes"); break;
                     case "good bye": ScriptEditor.I.Close(); break;

@@ -294,9 +294,8 @@ namespace Ixveren
 
             export.Click += (sender, e) =>
             {
-                string code = "";
                 var scriptEditorProperties = SerializableHashtable.read(ScriptEditor.I.Text);
-                code = (string)scriptEditorProperties["code"];
+                string code = (string)scriptEditorProperties["code"];
                 IncludeDefinitions.include(ref code, ScriptEditor.I.Text);
                 scriptEditorProperties["code"] = code;
                 scriptEditorProperties.write(@"..\..\..\embeddedScript.xml");
@@ -354,12 +353,12 @@ namespace Ixveren
                 }
 
                 string scriptEditorCode = File.ReadAllText(@"..\..\..\..\Integra\ScriptEditor.cs");
-                string scriptEditorCode2 = scriptEditorCode;
+                string exportedScriptEditorCode = scriptEditorCode;
                 if (mainWindow.Text != "")
                 {
-                    scriptEditorCode2 = scriptEditorCode2.Replace("EXPORT_specifiedMainWindow", mainWindow.Text);
+                    exportedScriptEditorCode = exportedScriptEditorCode.Replace("EXPORT_specifiedMainWindow", mainWindow.Text);
                 }
-                File.WriteAllText(@"..\..\..\..\Integra\ScriptEditor.cs", scriptEditorCode2);
+                File.WriteAllText(@"..\..\..\..\Integra\ScriptEditor.cs", exportedScriptEditorCode);
                 try
                 {
                     string outputType = consoleApplication.Checked ? "Exe" : "Winexe";
@@ -412,21 +411,21 @@ namespace Ixveren
                     }
                 }
 
-                HashSet<string> objs1 = new HashSet<string>();
+                HashSet<string> unmanagedObjs = new HashSet<string>();
                 foreach (CheckBox checkBox in Controls["Unmanaged objs"].Controls)
                 {
                     if (checkBox.Checked)
                     {
-                        objs1.Add(Path.GetFullPath(@"..\..\..\..\..\Cpp\unmanaged\" + checkBox.Text + ".obj"));
+                        unmanagedObjs.Add(Path.GetFullPath(@"..\..\..\..\..\Cpp\unmanaged\" + checkBox.Text + ".obj"));
                     }
                 }
                 foreach (string file in Directory.GetFiles(@"..\..\..\..\..\Integra\Unmanaged\x64\Release", "*.obj"))
                 {
-                    objs1.Add(Path.GetFullPath(file));
+                    unmanagedObjs.Add(Path.GetFullPath(file));
                 }
-                writeDLL(outputPath, 0, objs1.ToList());
+                writeDLL(outputPath, 0, unmanagedObjs.ToList());
 
-                HashSet<string> objs2 = new HashSet<string>();
+                HashSet<string> moduleObjs = new HashSet<string>();
                 List<string> use = new List<string>() { "" };
                 foreach (Match m in Regex.Matches(code, @"^using\s+(?'name'[^;]+);", RegexOptions.Multiline))
                 {
@@ -441,7 +440,7 @@ namespace Ixveren
                         {
                             foreach (string file in Directory.GetFiles(Path.GetDirectoryName(name), Path.GetFileName(name) + "____*.obj"))
                             {
-                                objs2.Add(Path.GetFullPath(file));
+                                moduleObjs.Add(Path.GetFullPath(file));
                             }
                         }
                         catch
@@ -449,7 +448,7 @@ namespace Ixveren
                         }
                     }
                 }
-                writeDLL(outputPath, 1, objs2.ToList());
+                writeDLL(outputPath, 1, moduleObjs.ToList());
 
                 runPostBuildEvent();
 

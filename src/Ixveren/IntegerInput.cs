@@ -50,33 +50,33 @@ namespace Ixveren
                 };
                 Controls.Add(textBox);
 
-                Button button1 = new Button
+                Button minusButton = new Button
                 {
                     Location = new System.Drawing.Point(0, 0),
                     Size = new System.Drawing.Size(30, textBox.Height),
                     Text = "-",
                 };
-                button1.Click += delegate
+                minusButton.Click += delegate
                 {
                     int value;
                     if (int.TryParse(textBox.Text, out value))
                         textBox.Text = (value - 1).ToString();
                 };
-                Controls.Add(button1);
+                Controls.Add(minusButton);
 
-                Button button2 = new Button
+                Button plusButton = new Button
                 {
                     Location = new System.Drawing.Point(90, 0),
                     Size = new System.Drawing.Size(30, textBox.Height),
                     Text = "+",
                 };
-                button2.Click += delegate
+                plusButton.Click += delegate
                 {
                     int value;
                     if (int.TryParse(textBox.Text, out value))
                         textBox.Text = (value + 1).ToString();
                 };
-                Controls.Add(button2);
+                Controls.Add(plusButton);
 
                 ClientSize = new System.Drawing.Size(120, textBox.Height);
             }

@@ -37,15 +37,14 @@ namespace Ixveren
             {
                 parent = _parent;
                 TextToSpeech.speakAsync("Speech recognition " + parent.key + " has started");
-                void* ptr = InterpreterOnServer.I.exec(parent.tree_phrases).pointer;
-                for (int i = Unmanaged.I.entry<Unmanaged.ip>("size__vector_vector_string")(ptr), j = 0; j < i; j++)
+                void* phrases = InterpreterOnServer.I.exec(parent.tree_phrases).pointer;
+                for (int i = Unmanaged.I.entry<Unmanaged.ip>("size__vector_vector_string")(phrases), j = 0; j < i; j++)
                 {
-                    void* ptr2 = Unmanaged.I.entry<Unmanaged.ppp>("getByIndex__vector_vector_string")(ptr, &j);
-                    for (int k = Unmanaged.I.entry<Unmanaged.ip>("size__vector_string")(ptr2), l = 0; l < k; l++)
+                    void* synonyms = Unmanaged.I.entry<Unmanaged.ppp>("getByIndex__vector_vector_string")(phrases, &j);
+                    for (int k = Unmanaged.I.entry<Unmanaged.ip>("size__vector_string")(synonyms), l = 0; l < k; l++)
                     {
-                        void* ptr3 = Unmanaged.I.entry<Unmanaged.ppp>("getByIndex__vector_string")(ptr2, &l);
-                        string val = Unmanaged.I.getString(ptr3);
-                        id_of_phrase[val] = j + 1;
+                        void* phrase = Unmanaged.I.entry<Unmanaged.ppp>("getByIndex__vector_string")(synonyms, &l);
+                        id_of_phrase[Unmanaged.I.getString(phrase)] = j + 1;
                     }
                 }
                 Shown += delegate { Visible = false; };
