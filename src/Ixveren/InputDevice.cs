@@ -72,7 +72,7 @@ namespace Ixveren
             {
                 IxverenTree where = ScriptEditor.I.getSelectedRTB() == null ? null : ScriptEditor.I.getID(ScriptEditor.I.getSelectedRTB().SelectionStart);
                 InputDevice inputDevice;
-                if (where != null && where.Parent.Type == 38 && devices.TryGetValue(where.Parent.Parent.GetChild(1).Text, out inputDevice))
+                if (where != null && where.Parent.Type == ScriptLexer.FUNCTION && devices.TryGetValue(where.Parent.Parent.GetChild(1).Text, out inputDevice))
                 {
                     if (inputDevice.gui != null && (bool)(inputDevice.gui.property["open"]))
                         inputDevice.gui.intentionalClose();

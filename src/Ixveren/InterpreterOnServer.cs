@@ -366,9 +366,8 @@ namespace Ixveren
         {
             this.createInstance(tree, "int");
 
-            string a = this.getTripletOf_scopeName_IDText_variableType(tree.GetChild(1));
-            void* viewVisibility = tree.instances[0].pointer;
-            *(int*)viewVisibility = a != "" && Viewers.I.viewers.ContainsKey(a) ? 1 : 0;
+            string triple = this.getTripletOf_scopeName_IDText_variableType(tree.GetChild(1));
+            *(int*)tree.instances[0].pointer = triple != "" && Viewers.I.viewers.ContainsKey(triple) ? 1 : 0;
 
             return tree.instances;
         }
@@ -382,17 +381,17 @@ namespace Ixveren
 
         protected override List<Variable> modifySelectedIndex(IxverenTree tree)
         {
-            string a = this.getString(tree.GetChild(1));
-            string b = this.getString(tree.GetChild(2));
-            InputDevices.I.devices[a].commandToUpdateGUI = b;
+            string ID = this.getString(tree.GetChild(1));
+            string index = this.getString(tree.GetChild(2));
+            InputDevices.I.devices[ID].commandToUpdateGUI = index;
             return new List<Variable>();
         }
 
         protected override List<Variable> modifyText(IxverenTree tree)
         {
-            string a = this.getString(tree.GetChild(1));
-            string b = this.getString(tree.GetChild(2));
-            InputDevices.I.devices[a].commandToUpdateGUI = "modifyText:" + b;
+            string ID = this.getString(tree.GetChild(1));
+            string text = this.getString(tree.GetChild(2));
+            InputDevices.I.devices[ID].commandToUpdateGUI = "modifyText:" + text;
             return new List<Variable>();
         }
 
@@ -590,7 +589,7 @@ namespace Ixveren
         {
             lock (InputDevices.I.devices)
             {
-                if (tree.ChildCount < 2 || tree.GetChild(1).Type != 57)
+                if (tree.ChildCount < 2 || tree.GetChild(1).Type != ScriptLexer.STRING)
                 { this.exception(tree, "specify the ID of \"" + name + "\" by a string"); }
                 string ID = tree.GetChild(1).Text;
 
