@@ -530,7 +530,7 @@ namespace Ixveren
 
 						{
 							byte* types;
-							((IxverenTree.vp)(object)Marshal.GetDelegateForFunctionPointer(Unmanaged.I.entries[tree.nameOfModule.Replace('.', '_') + "_getTypes"], typeof(IxverenTree.vp))).Invoke(&types);
+							((IxverenTree.vp)Marshal.GetDelegateForFunctionPointer(Unmanaged.I.entries[tree.nameOfModule.Replace('.', '_') + "_getTypes"], typeof(IxverenTree.vp))).Invoke(&types);
 							{
 								byte[] bytes = new byte[1024];
 								for (int i = 0; (bytes[i] = types[i]) != 0; ++i) ;
@@ -758,7 +758,7 @@ namespace Ixveren
 			if(tree.functionName!=functionName)
 			{
 				tree.functionName=functionName;
-				try{ tree.functionPointer = System.Convert.ChangeType(Marshal.GetDelegateForFunctionPointer(Unmanaged.I.entries[functionName], typeof(TYPE)), typeof(TYPE)); }
+				try{ tree.functionPointer = Marshal.GetDelegateForFunctionPointer(Unmanaged.I.entries[functionName], typeof(TYPE)); }
 				catch{ tree.functionName = ""; exception(tree, "\"" + functionName + "()\" is not implemented"); }
 			}
 			return (TYPE)tree.functionPointer;

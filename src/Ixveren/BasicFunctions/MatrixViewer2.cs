@@ -56,8 +56,7 @@ namespace Ixveren
                 image.show(true);
                 Menu.MenuItems["View"].MenuItems["Grid"].Checked = false;
                 grid.show(false);
-                var val = InterpreterOnServer.I.scopes[Viewers.scope(Text)][InterpreterOnServer.I.parser.ID2index[Viewers.variable(Text)]];
-                val.updated = true;
+                InterpreterOnServer.I.scopes[Viewers.scope(Text)][InterpreterOnServer.I.parser.ID2index[Viewers.variable(Text)]].updated = true;
             });
             Menu.MenuItems["View"].MenuItems.Add(new MenuItem("Grid") { Name = "Grid" });
             Menu.MenuItems["View"].MenuItems["Grid"].Click += new EventHandler((sender, e) =>
@@ -66,8 +65,7 @@ namespace Ixveren
                 image.show(false);
                 Menu.MenuItems["View"].MenuItems["Grid"].Checked = true;
                 grid.show(true);
-                var val = InterpreterOnServer.I.scopes[Viewers.scope(Text)][InterpreterOnServer.I.parser.ID2index[Viewers.variable(Text)]];
-                val.updated = true;
+                InterpreterOnServer.I.scopes[Viewers.scope(Text)][InterpreterOnServer.I.parser.ID2index[Viewers.variable(Text)]].updated = true;
             });
             Menu.MenuItems["View"].MenuItems.Add("-");
             Menu.MenuItems["View"].MenuItems.Add(new MenuItem("Always on top") { Name = "Always on top" });
@@ -101,8 +99,7 @@ namespace Ixveren
                         {
                             var o = (ComboBox)sender_;
                             property[o.Name + ".SelectedIndex"] = o.SelectedIndex;
-                            var val = InterpreterOnServer.I.scopes[Viewers.scope(Text)][InterpreterOnServer.I.parser.ID2index[Viewers.variable(Text)]];
-                            val.updated = true;
+                            InterpreterOnServer.I.scopes[Viewers.scope(Text)][InterpreterOnServer.I.parser.ID2index[Viewers.variable(Text)]].updated = true;
                         });
                         Controls.Add(comboBox);
                     }
@@ -218,14 +215,12 @@ namespace Ixveren
                 parent.Controls.Add(rows_bar = new VScrollBar());
                 rows_bar.Scroll += new ScrollEventHandler((sender_, e_) =>
                 {
-                    var val = InterpreterOnServer.I.scopes[Viewers.scope(parent.Text)][InterpreterOnServer.I.parser.ID2index[Viewers.variable(parent.Text)]];
-                    val.updated = true;
+                    InterpreterOnServer.I.scopes[Viewers.scope(parent.Text)][InterpreterOnServer.I.parser.ID2index[Viewers.variable(parent.Text)]].updated = true;
                 });
                 parent.Controls.Add(columns_bar = new HScrollBar());
                 columns_bar.Scroll += new ScrollEventHandler((sender_, e_) =>
                 {
-                    var val = InterpreterOnServer.I.scopes[Viewers.scope(parent.Text)][InterpreterOnServer.I.parser.ID2index[Viewers.variable(parent.Text)]];
-                    val.updated = true;
+                    InterpreterOnServer.I.scopes[Viewers.scope(parent.Text)][InterpreterOnServer.I.parser.ID2index[Viewers.variable(parent.Text)]].updated = true;
                 });
                 parent.Controls.Add(grid = new DataGridView()
                 {
@@ -346,15 +341,15 @@ namespace Ixveren
 
                 parent.Menu.MenuItems.Add(new MenuItem("Image") { Name = "Image" });
                 parent.Menu.MenuItems["Image"].MenuItems.Add(new MenuItem("Standard") { Name = "Standard" });
-                parent.Menu.MenuItems["Image"].MenuItems["Standard"].Click += new EventHandler((sender_, e_) => { mode = "Standard"; var val = InterpreterOnServer.I.scopes[Viewers.scope(parent.Text)][InterpreterOnServer.I.parser.ID2index[Viewers.variable(parent.Text)]]; val.updated = true; });
+                parent.Menu.MenuItems["Image"].MenuItems["Standard"].Click += new EventHandler((sender_, e_) => { mode = "Standard"; InterpreterOnServer.I.scopes[Viewers.scope(parent.Text)][InterpreterOnServer.I.parser.ID2index[Viewers.variable(parent.Text)]].updated = true; });
                 parent.Menu.MenuItems["Image"].MenuItems.Add(new MenuItem("Zero becomes 128") { Name = "Zero becomes 128" });
-                parent.Menu.MenuItems["Image"].MenuItems["Zero becomes 128"].Click += new EventHandler((sender_, e_) => { mode = "Zero becomes 128"; var val = InterpreterOnServer.I.scopes[Viewers.scope(parent.Text)][InterpreterOnServer.I.parser.ID2index[Viewers.variable(parent.Text)]]; val.updated = true; });
+                parent.Menu.MenuItems["Image"].MenuItems["Zero becomes 128"].Click += new EventHandler((sender_, e_) => { mode = "Zero becomes 128"; InterpreterOnServer.I.scopes[Viewers.scope(parent.Text)][InterpreterOnServer.I.parser.ID2index[Viewers.variable(parent.Text)]].updated = true; });
                 parent.Menu.MenuItems["Image"].MenuItems.Add(new MenuItem("Normalization"   ) { Name = "Normalization"    });
-                parent.Menu.MenuItems["Image"].MenuItems["Normalization"].Click += new EventHandler((sender_, e_) => { mode = "Normalization"   ; var val = InterpreterOnServer.I.scopes[Viewers.scope(parent.Text)][InterpreterOnServer.I.parser.ID2index[Viewers.variable(parent.Text)]]; val.updated = true; });
+                parent.Menu.MenuItems["Image"].MenuItems["Normalization"].Click += new EventHandler((sender_, e_) => { mode = "Normalization"   ; InterpreterOnServer.I.scopes[Viewers.scope(parent.Text)][InterpreterOnServer.I.parser.ID2index[Viewers.variable(parent.Text)]].updated = true; });
                 parent.Menu.MenuItems["Image"].MenuItems.Add(new MenuItem("Multiply 255"    ) { Name = "Multiply 255"     });
-                parent.Menu.MenuItems["Image"].MenuItems["Multiply 255"].Click += new EventHandler((sender_, e_) => { mode = "Multiply 255"    ; var val = InterpreterOnServer.I.scopes[Viewers.scope(parent.Text)][InterpreterOnServer.I.parser.ID2index[Viewers.variable(parent.Text)]]; val.updated = true; });
+                parent.Menu.MenuItems["Image"].MenuItems["Multiply 255"].Click += new EventHandler((sender_, e_) => { mode = "Multiply 255"    ; InterpreterOnServer.I.scopes[Viewers.scope(parent.Text)][InterpreterOnServer.I.parser.ID2index[Viewers.variable(parent.Text)]].updated = true; });
                 parent.Menu.MenuItems["Image"].MenuItems.Add(new MenuItem("Jet with normalization") { Name = "Jet with normalization" });
-                parent.Menu.MenuItems["Image"].MenuItems["Jet with normalization"].Click += new EventHandler((sender_, e_) => { mode = "Jet with normalization"; var val = InterpreterOnServer.I.scopes[Viewers.scope(parent.Text)][InterpreterOnServer.I.parser.ID2index[Viewers.variable(parent.Text)]]; val.updated = true; });
+                parent.Menu.MenuItems["Image"].MenuItems["Jet with normalization"].Click += new EventHandler((sender_, e_) => { mode = "Jet with normalization"; InterpreterOnServer.I.scopes[Viewers.scope(parent.Text)][InterpreterOnServer.I.parser.ID2index[Viewers.variable(parent.Text)]].updated = true; });
                 parent.Menu.MenuItems["Image"].MenuItems.Add("-");
                 parent.Menu.MenuItems["Image"].MenuItems.Add(new MenuItem("Fit the window to the image (F)") { Name = "Fit the window to the image (F)" });
                 parent.Menu.MenuItems["Image"].MenuItems["Fit the window to the image (F)"].Click += new EventHandler((sender_, e_) =>
@@ -362,8 +357,7 @@ namespace Ixveren
                     int yLocation = 0 < parent.numberOfComboBoxes ? parent.Controls["comboBoxes[0]"].Bottom : 0;
                     picture.Location = new Point(0, yLocation);
                     parent.ClientSize = new System.Drawing.Size(picture.Width, picture.Height + yLocation + parent.Controls["StatusStrip"].Height);
-                    var val = InterpreterOnServer.I.scopes[Viewers.scope(parent.Text)][InterpreterOnServer.I.parser.ID2index[Viewers.variable(parent.Text)]];
-                    val.updated = true;
+                    InterpreterOnServer.I.scopes[Viewers.scope(parent.Text)][InterpreterOnServer.I.parser.ID2index[Viewers.variable(parent.Text)]].updated = true;
                 });
                 parent.Menu.MenuItems["Image"].MenuItems.Add(new MenuItem("Fit the window to the desktop (D)") { Name = "Fit the window to the desktop (D)" });
                 parent.Menu.MenuItems["Image"].MenuItems["Fit the window to the desktop (D)"].Click += new EventHandler((sender_, e_) =>
@@ -374,8 +368,7 @@ namespace Ixveren
                     zoom = Math.Min(WorkingAreaSize.Width / (double)parent.cols, (WorkingAreaSize.Height - yLocation - parent.Controls["StatusStrip"].Height) / (double)parent.rows);
                     parent.Location = new Point(0, 0);
                     parent.ClientSize = new System.Drawing.Size((int)(parent.cols * zoom), (int)(parent.rows * zoom) + yLocation + parent.Controls["StatusStrip"].Height);
-                    var val = InterpreterOnServer.I.scopes[Viewers.scope(parent.Text)][InterpreterOnServer.I.parser.ID2index[Viewers.variable(parent.Text)]];
-                    val.updated = true;
+                    InterpreterOnServer.I.scopes[Viewers.scope(parent.Text)][InterpreterOnServer.I.parser.ID2index[Viewers.variable(parent.Text)]].updated = true;
                 });
                 parent.Menu.MenuItems["Image"].MenuItems.Add(new MenuItem("Recover the original image (R)") { Name = "Recover the original image (R)" });
                 parent.Menu.MenuItems["Image"].MenuItems["Recover the original image (R)"].Click += new EventHandler((sender_, e_) =>
@@ -384,15 +377,13 @@ namespace Ixveren
                     picture.Location = new Point(0, yLocation);
                     zoom = 1.0;
                     parent.ClientSize = new System.Drawing.Size(parent.cols, parent.rows + yLocation + parent.Controls["StatusStrip"].Height);
-                    var val = InterpreterOnServer.I.scopes[Viewers.scope(parent.Text)][InterpreterOnServer.I.parser.ID2index[Viewers.variable(parent.Text)]];
-                    val.updated = true;
+                    InterpreterOnServer.I.scopes[Viewers.scope(parent.Text)][InterpreterOnServer.I.parser.ID2index[Viewers.variable(parent.Text)]].updated = true;
                 });
                 parent.Menu.MenuItems["Image"].MenuItems.Add(new MenuItem("Flip the image vertically") { Name = "Flip the image vertically" });
                 parent.Menu.MenuItems["Image"].MenuItems["Flip the image vertically"].Click += new EventHandler((sender_, e_) =>
                 {
                     parent.Menu.MenuItems["Image"].MenuItems["Flip the image vertically"].Checked = !parent.Menu.MenuItems["Image"].MenuItems["Flip the image vertically"].Checked;
-                    var val = InterpreterOnServer.I.scopes[Viewers.scope(parent.Text)][InterpreterOnServer.I.parser.ID2index[Viewers.variable(parent.Text)]];
-                    val.updated = true;
+                    InterpreterOnServer.I.scopes[Viewers.scope(parent.Text)][InterpreterOnServer.I.parser.ID2index[Viewers.variable(parent.Text)]].updated = true;
                 });
 
                 mode = parent.property.tryGetValue<string>("Image.mode", "Standard");
@@ -414,18 +405,12 @@ namespace Ixveren
                                 break;
                             case Keys.Add:
                                 zoom = Math.Min(zoom * 2, 32);
-                                {
-                                    var val = InterpreterOnServer.I.scopes[Viewers.scope(parent.Text)][InterpreterOnServer.I.parser.ID2index[Viewers.variable(parent.Text)]];
-                                    val.updated = true;
-                                    break;
-                                }
+                                InterpreterOnServer.I.scopes[Viewers.scope(parent.Text)][InterpreterOnServer.I.parser.ID2index[Viewers.variable(parent.Text)]].updated = true;
+                                break;
                             case Keys.Subtract:
                                 zoom = Math.Max(1.0 / 32, zoom / 2);
-                                {
-                                    var val = InterpreterOnServer.I.scopes[Viewers.scope(parent.Text)][InterpreterOnServer.I.parser.ID2index[Viewers.variable(parent.Text)]];
-                                    val.updated = true;
-                                    break;
-                                }
+                                InterpreterOnServer.I.scopes[Viewers.scope(parent.Text)][InterpreterOnServer.I.parser.ID2index[Viewers.variable(parent.Text)]].updated = true;
+                                break;
                         }
                 });
                 parent.KeyPreview = true;
