@@ -54,14 +54,14 @@ template<class T> constexpr bool isMap = false;
 template<class T> constexpr bool isMap<std::map<string, T>> = true;
 template<class T> constexpr bool isString = std::is_same_v<T, string>;
 
-// 1. lifetime
+// lifetime
 #define LIFE(T) \
 	API void* create__##T() { return new T(); } \
 	API void delete__##T(void* p) { delete (T*)p; } \
 	API void copy__##T(void* src, void* dst) { *(T*)dst = *(T*)src; }
 VALUES(LIFE) HOLDERS(LIFE) LIFE(ProgressBar)
 
-// 2. serialization: scalars raw, strings NUL-terminated, containers int32 count then elements (maps: key, value)
+// serialization: scalars raw, strings NUL-terminated, containers int32 count then elements (maps: key, value)
 template<class T> int dataSize(const T& x) {
 	if constexpr (isString<T>) return (int)x.size() + 1;
 	else if constexpr (isMap<T>) { int n = sizeof(int); for (auto& e : x) n += dataSize(e.first) + dataSize(e.second); return n; }
@@ -86,7 +86,7 @@ template<class T> void take(T& x, const char*& b) {
 	API void set__##T(void* buffer, void* p) { const char* b = (const char*)buffer; take(*(T*)p, b); }
 VALUES(SERIAL) SERIAL(ProgressBar)
 
-// 3. viewers: the type a viewer copies the value into, and the copy
+// viewers: the type a viewer copies the value into, and the copy
 #define VIEW(T) \
 	API void* getTypeForTransfer__##T() { static string s = #T; return &s; } \
 	API void transfer__##T(void* src, void*, void* dst) { *(T*)dst = *(T*)src; }
@@ -107,7 +107,7 @@ TEXT(vector_string) TEXT(vector_vector_string) MAPS(TEXT)
 API void* getTypeForTransfer__ProgressBar() { static string s = "double"; return &s; }
 API void transfer__ProgressBar(void* src, void*, void* dst) { *(double*)dst = ((ProgressBar*)src)->value; }
 
-// 4. containers: indexing grows vectors and inserts missing map keys; foreach reaches a map's values by their position
+// containers: indexing grows vectors and inserts missing map keys; foreach reaches a map's values by their position
 template<class V> auto& grow(V& v, int i) {
 	i = std::max(i, 0);
 	if ((int)v.size() <= i) v.resize(i + 1);
@@ -129,7 +129,7 @@ VECTORS(VECTOR) VECTOR(vector_TupleElement)
 	}
 MAPS(MAP)
 
-// 5. tuples
+// tuples
 API void set__TupleElement(void* element, void* typeName, void* pointer) {
 	auto& e = *(TupleElement*)element;
 	e.type = (const char*)typeName;
@@ -138,11 +138,11 @@ API void set__TupleElement(void* element, void* typeName, void* pointer) {
 API void* get__TupleElement_type(void* element) { return &((TupleElement*)element)->type; }
 API void* get__TupleElement_pointer(void* element) { return ((TupleElement*)element)->pointer; }
 
-// 6. unary minus
+// unary minus
 API void minus__int(void* src, void* dst) { *(int*)dst = -*(int*)src; }
 API void minus__double(void* src, void* dst) { *(double*)dst = -*(double*)src; }
 
-// 7./8. binary operators and compound assignment
+// binary operators and compound assignment
 template<class A, class B> constexpr bool bothInt = std::is_same_v<A, int> && std::is_same_v<B, int>;
 #define INFIX(op, sym) template<class A, class B> auto f_##op(const A& a, const B& b) { return a sym b; }
 INFIX(add, +) INFIX(sub, -) INFIX(mul, *)
@@ -190,7 +190,7 @@ SAME(BINARY, cwiseMul, vector_int) SAME(BINARY, cwiseMul, vector_double)
 SAME(BINARY, cwiseMul, vector_vector_int) SAME(BINARY, cwiseMul, vector_vector_double)
 SAME(ASSIGN, cwiseMul, vector_int) SAME(ASSIGN, cwiseMul, vector_double)
 
-// 9. transpose (ragged rows padded with 0)
+// transpose (ragged rows padded with 0)
 template<class T> void transpose(const vec<vec<T>>& s, vec<vec<T>>& d) {
 	size_t n = 0;
 	for (auto& row : s) n = std::max(n, row.size());
@@ -202,7 +202,7 @@ template<class T> void transpose(const vec<vec<T>>& s, vec<vec<T>>& d) {
 #define TRANSPOSE(T) API void transpose__##T##__##T(void* src, void* dst) { transpose(*(T*)src, *(T*)dst); }
 TRANSPOSE(vector_vector_int) TRANSPOSE(vector_vector_double)
 
-// 10. matrix viewer: rows x cols x channels; no combo boxes since there are no deeper levels
+// matrix viewer: rows x cols x channels; no combo boxes since there are no deeper levels
 template<class V> void shape(const V& v, int* s) {
 	s[0] = 1, s[1] = (int)v.size(), s[2] = 1;
 	if constexpr (depth<V> > 1) {
@@ -234,7 +234,7 @@ template<class V> void data(const V& v, double* out) {
 	API void data__##V(void* v, void*, void* out) { data(*(V*)v, (double*)out); }
 NUMERIC_VECTORS(MATRIX)
 
-// 11. images: 32-bit BGRA from rows x cols x C doubles (R, G, B, A order)
+// images: 32-bit BGRA from rows x cols x C doubles (R, G, B, A order)
 enum { Standard, Zero_becomes_128, Normalization, Multiply_255, Jet_with_normalization };
 static unsigned char clip(double v) { return v > 0 ? v < 255 ? (unsigned char)v : 255 : 0; }
 template<int M, int C> void bitmap(const double* d, unsigned char* out, int rows, int cols, int stride) {
@@ -268,7 +268,7 @@ template<int M, int C> void bitmap(const double* d, unsigned char* out, int rows
 #define BITMAPS(M) BITMAP(M, 1) BITMAP(M, 2) BITMAP(M, 3) BITMAP(M, 4)
 BITMAPS(Standard) BITMAPS(Zero_becomes_128) BITMAPS(Normalization) BITMAPS(Multiply_255) BITMAPS(Jet_with_normalization)
 
-// 12. index into {none, SSE, SSE2, AVX, AVX2}
+// index into {none, SSE, SSE2, AVX, AVX2}
 API int detectInstructionSupport() {
 #if defined(__x86_64__) || defined(__i386__)
 	__builtin_cpu_init();
