@@ -8,7 +8,7 @@ namespace Ixveren
     class AnalyzeIncludeFiles
     {
         Dictionary<string,Dictionary<int,string>> cache = new Dictionary<string, Dictionary<int, string>>();
-        Dictionary<string, System.DateTime> cache2 = new Dictionary<string, System.DateTime>();
+        Dictionary<string, System.DateTime> lastWriteTimes = new Dictionary<string, System.DateTime>();
 
         /// <summary>
         /// return map whose keys are the lines which include file and values are includable files.
@@ -31,14 +31,14 @@ namespace Ixveren
 
         public System.DateTime getLastWriteTime(string path)
         {
-            if (!cache2.ContainsKey(path))
+            if (!lastWriteTimes.ContainsKey(path))
             {
                 System.DateTime ret = System.DateTime.MaxValue;
 
                 if (System.IO.File.Exists(path))
                 {
                     ret = System.IO.File.GetLastWriteTime(path);
-                    cache2[path] = ret;
+                    lastWriteTimes[path] = ret;
 
                     foreach (string file in analyze(path).Values)
                     {
@@ -47,10 +47,10 @@ namespace Ixveren
                     }
                 }
 
-                cache2[path] = ret;
+                lastWriteTimes[path] = ret;
             }
 
-            return cache2[path];
+            return lastWriteTimes[path];
         }
     }
 

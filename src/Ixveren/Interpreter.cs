@@ -248,8 +248,8 @@ namespace Ixveren
 					IxverenTree[] trees = new IxverenTree[3];
 					for(int i=0; i<3; ++i)
 					{
-						var tree2 = tree.GetChild(i);
-						trees[i] = 0<tree2.ChildCount ? tree2.GetChild(0) : null;
+						var part = tree.GetChild(i);
+						trees[i] = 0<part.ChildCount ? part.GetChild(0) : null;
 					}
 					if(trees[0]!=null) exec(trees[0]);
 
@@ -307,9 +307,9 @@ namespace Ixveren
 				case ScriptLexer.ANDAND:
 				case ScriptLexer.OROR:
 				{
-					var num1 = *(int*)exec(tree.GetChild(0)).pointer;
-					if(0!=num1&&tree.Type==ScriptLexer.ANDAND || 0==num1&&tree.Type==ScriptLexer.OROR) num1 = *(int*)exec(tree.GetChild(1)).pointer;
-					*(int*)tree.instances[0].pointer = 0!=num1 ? 1 : 0;
+					var value = *(int*)exec(tree.GetChild(0)).pointer;
+					if(0!=value&&tree.Type==ScriptLexer.ANDAND || 0==value&&tree.Type==ScriptLexer.OROR) value = *(int*)exec(tree.GetChild(1)).pointer;
+					*(int*)tree.instances[0].pointer = 0!=value ? 1 : 0;
 				} return tree.instances[0];
 				case ScriptLexer.EQ:{ return operation(tree, "eq"); }
 				case ScriptLexer.NE:{ return operation(tree, "ne"); }
